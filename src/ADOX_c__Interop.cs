@@ -82,4 +82,29 @@ namespace ADOX
         [DispId(1610809345)]
         void Append([In][MarshalAs(UnmanagedType.BStr)] string Name, [In][MarshalAs(UnmanagedType.IDispatch)] object Command);
     }
+
+    /// Member of ADOX
+    [ComImport]
+    [Guid("00000512-0000-0010-8000-00AA006D2EA4")]
+    [TypeIdentifier]
+    public interface _Collection
+    {
+    }
+
+    /// Member of ADOX
+    [ComImport]
+    [Guid("00000610-0000-0010-8000-00AA006D2EA4")]
+    [DefaultMember("Columns")]
+    [TypeIdentifier]
+    public interface Table
+    {
+        [DispId(0)]
+        Columns Columns
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [DispId(0)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+    }
 }

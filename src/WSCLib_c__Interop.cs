@@ -66,4 +66,16 @@ namespace IWshRuntimeLibrary
         [DispId(2001)]
         void Save();
     }
+
+    /// Member of IWshRuntimeLibrary
+    [ComImport]
+    [Guid("41904400-BE18-11D3-A28B-00104BC35F4B")]
+    [TypeIdentifier]
+    public interface WshShell
+    {
+        [MethodImpl(MethodImplOptions.InternalCall)]
+        [DispId(1002)]
+        [return: MarshalAs(UnmanagedType.IDispatch)]
+        object CreateShortcut([In][MarshalAs(UnmanagedType.BStr)] string PathLink);
+    }
 }

@@ -75,9 +75,9 @@ namespace GarleNo
             System.IO.Directory.CreateDirectory(strDossierBackup);
 
             // Définir le chemin de destination pour la sauvegarde
-            string strCheminDestination = strDossierBackup + "\\" +
+            string strCheminDestination = System.IO.Path.Combine(strDossierBackup,
                                           System.IO.Path.GetFileName(strPathRepertoireABackuper_in) +
-                                          strNomBackup + strDateHeure;
+                                          strNomBackup + strDateHeure);
             if (blnDeplacerRepertoire_in)
                 {
                 System.IO.Directory.Move(strPathRepertoireABackuper_in, strCheminDestination);

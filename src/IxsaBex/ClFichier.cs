@@ -71,7 +71,7 @@ namespace GarleNo
                 if (strPathFichier[strPathFichier.Length - 1] == '\\') // le path se termine par \
                     return strPathFichier + strNomFichier;
                 else
-                    return strPathFichier + "\\" + strNomFichier;
+                    return Path.Combine(strPathFichier, strNomFichier);
             }
         }
         public ClFichier(string inNPathFichier = "", string inNomFichier = "")
@@ -365,7 +365,7 @@ namespace GarleNo
             if (!string.IsNullOrEmpty(strPathFichierINI_in))
             {
                 newRepertoire = strPathFichierINI_in;
-                newpathAndFileName = strPathFichierINI_in + "\\" + strNomFichierINI_in;
+                newpathAndFileName = Path.Combine(strPathFichierINI_in, strNomFichierINI_in);
                 blnVerifierFichierAvecPath = true;
             }
 

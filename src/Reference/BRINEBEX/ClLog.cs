@@ -33,7 +33,7 @@ namespace GarleNo
                         }
                     else
                         {
-                        strPathLogSiel = Path.GetDirectoryName(ClDB.AttPathEtNomDB) + "\\" + cstReperLogSIEL;
+                        strPathLogSiel = Path.Combine(Path.GetDirectoryName(ClDB.AttPathEtNomDB), cstReperLogSIEL);
                         }
                     }
 
@@ -71,7 +71,7 @@ namespace GarleNo
                         }
                     else
                         {
-                        strPathLogGipsForms = Path.GetDirectoryName(ClDB.AttPathEtNomDB) + "\\" + cstReperLogGipsForms;
+                        strPathLogGipsForms = Path.Combine(Path.GetDirectoryName(ClDB.AttPathEtNomDB), cstReperLogGipsForms);
                         }
                     }
 
@@ -109,7 +109,7 @@ namespace GarleNo
                         }
                     else
                         {
-                        strPathLogRNBis = Path.GetDirectoryName(ClDB.AttPathEtNomDB) + "\\" + cstReperLogSIEL;
+                        strPathLogRNBis = Path.Combine(Path.GetDirectoryName(ClDB.AttPathEtNomDB), cstReperLogSIEL);
                         }
                     }
 

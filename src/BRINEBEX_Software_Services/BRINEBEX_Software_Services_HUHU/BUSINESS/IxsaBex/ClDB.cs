@@ -352,6 +352,7 @@ namespace GarleNo
 
             List<string> setClauses = new List<string>();
             List<string> whereClauses = new List<string>();
+            List<object> whereValeurs = new List<object>();
             OleDbCommand command = connectionDB.CreateCommand();
 
             try
@@ -370,7 +371,7 @@ namespace GarleNo
                     if (prop.GetCustomAttribute<WhereAttribute>() != null)
                     {
                         whereClauses.Add($"{colName} = ?");
-                        command.Parameters.AddWithValue("?", "'" + value + "'");
+                        whereValeurs.Add(value);
                     }
                     else
                     {
@@ -381,6 +382,7 @@ namespace GarleNo
                 }
 
                 if (!whereClauses.Any()) throw new InvalidOperationException("Aucune colonne pour le WHERE");
+                whereValeurs.ForEach(valeur => command.Parameters.AddWithValue("?", valeur)); // paramètres du WHERE après ceux du SET
 
                 command.CommandText = $"UPDATE {strTableNom_in} SET {string.Join(",", setClauses)} WHERE {string.Join(" AND ", whereClauses)}";
                 command.ExecuteNonQuery();
@@ -545,7 +547,7 @@ namespace GarleNo
         public static int SelectAvecRequeteGenerique(string strTable_in, string strNomColonneCle01_in, string strNomColonneCle02_in, string strNomColonnesDetails_in, string strCondition_in, ref string strResultatCle01_out,  ref string strResultatCle02_out, ref string strResultatDetails_out, string strConnectionDB_in="")
         {
             int intRecordCount = 0;
-            string strRequete = "SELECT " + strNomColonneCle01_in + " AS COL_CLE_01, " + strNomColonneCle02_in + " AS COL_CLE_02, " + strNomColonnesDetails_in + "AS COL_DETAILS FROM " + strTable_in + " WHERE " + strCondition_in;
+            string strRequete = "SELECT " + strNomColonneCle01_in + " AS COL_CLE_01, " + strNomColonneCle02_in + " AS COL_CLE_02, " + strNomColonnesDetails_in + " AS COL_DETAILS FROM " + strTable_in + " WHERE " + strCondition_in;
             DataTable dtResult = new DataTable();
 
             try
