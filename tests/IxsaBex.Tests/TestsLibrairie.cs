@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using GarleNo;
 using Microsoft.Win32;
@@ -169,7 +170,7 @@ namespace IxsaBex.Tests
         }
 
         [Fact]
-        public void L12_Fichiers()
+        public async Task L12_Fichiers()
         {
             string strFichier = Path.Combine(strRepertoire, "notes.txt");
             File.WriteAllText(strFichier, "notes");
@@ -215,10 +216,10 @@ namespace IxsaBex.Tests
             string strSite = "http://127.0.0.1:" + site.AttPort + "/";
             Assert.True(ClFichier.CheckSIPdfSurLeWeb(strSite + "BRINEBEX/BRINEBEX_OBRILIX.brinebex"));
             Assert.False(ClFichier.CheckSIPdfSurLeWeb(strSite + "BRINEBEX/absent.pdf"));
-            Assert.Equal("", ClFichier.Telecharger("IxsaBexExecutor.zip", strRepertoire, "Maj", true, true, strSite, "BRINEBEX", true).Result);
+            Assert.Equal("", await ClFichier.Telecharger("IxsaBexExecutor.zip", strRepertoire, "Maj", true, true, strSite, "BRINEBEX", true));
             Assert.Equal(new[] { "IxsaBexExecutor.exe" }, Directory.GetFiles(Path.Combine(strRepertoire, "Maj")).Select(Path.GetFileName));
-            Assert.Equal("Le fichier " + Path.Combine(strRepertoire, "Maj", "IxsaBexExecutor.exe") + " existe déjà !", ClFichier.Telecharger("IxsaBexExecutor.exe", strRepertoire, "Maj", false, false, strSite, "BRINEBEX").Result);
-            Assert.StartsWith("Une erreur s'est produite lors du téléchargement absent.zip", ClFichier.Telecharger("absent.zip", strRepertoire, "Maj", true, false, strSite).Result);
+            Assert.Equal("Le fichier " + Path.Combine(strRepertoire, "Maj", "IxsaBexExecutor.exe") + " existe déjà !", await ClFichier.Telecharger("IxsaBexExecutor.exe", strRepertoire, "Maj", false, false, strSite, "BRINEBEX"));
+            Assert.StartsWith("Une erreur s'est produite lors du téléchargement absent.zip", await ClFichier.Telecharger("absent.zip", strRepertoire, "Maj", true, false, strSite));
 
             string strTrouve = "";
             Assert.Equal(1, ClFichier.RechercherFichier(strRepertoire, "ixsabexexecutor.EXE", ref strTrouve));

@@ -101,6 +101,7 @@ namespace IxsaBex.Tests
             Assert.Equal("", programme.Texte("txtlog"));
             Assert.False(MngModule.FlagPathVersionServeur || MngModule.FlagPathVersionDelocalise);
             Assert.Equal(Environment.UserName + "\n(" + Outils.AttRepertoireTests + ")", ((StatusStrip)programme["statusStrip"]).Items[0].Text);
+            Assert.Equal("(" + typeof(frmLoginIxsaBex).Assembly.GetName().Version + ")", ((StatusStrip)programme["statusStrip"]).Items[2].Text);
             programme.Fermer();
         }
 
