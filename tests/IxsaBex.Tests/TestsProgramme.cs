@@ -220,7 +220,7 @@ namespace IxsaBex.Tests
         {
             string strRepertoire = Outils.EcrireIni(Outils.CopierProgramme(), site.AttIni);
             Process process = Outils.LancerProgrammeMono(strRepertoire, "CLASSIQUE /srv/ecole /srv/annuel /srv/module VERSION_RDP");
-            Outils.Xdotool("search --sync --onlyvisible --name \"Gips Update - Etape 1\" mousemove --window %1 79 452 click 1");
+            Outils.Xdotool("search --sync --onlyvisible --pid " + process.Id + " --name \"Gips Update - Etape 1\" windowraise %1 sleep 0.5 mousemove --window %1 79 452 click 1");
             Assert.True(process.WaitForExit(20000));
 
             // Le nouveau IxsaBex : /proc/<pid>/cmdline
