@@ -106,7 +106,7 @@ namespace System.Data.OleDb
 
         public DataTable GetSchema(string strCollection_in, string[] tblRestrictions_in)
         {
-            Guid guidSchema = strCollection_in == "Columns" ? OleDbSchemaGuid.Columns : strCollection_in == "Views" ? OleDbSchemaGuid.Views : OleDbSchemaGuid.Tables;
+            Guid guidSchema = strCollection_in == "Columns" ? OleDbSchemaGuid.Columns : OleDbSchemaGuid.Tables;
             return GetOleDbSchemaTable(guidSchema, tblRestrictions_in);
         }
 
@@ -168,7 +168,6 @@ namespace System.Data.OleDb
 
     public class OleDbParameter
     {
-        public string ParameterName { get; set; }
         public OleDbType OleDbType { get; set; }
         public object Value { get; set; }
     }
@@ -177,14 +176,14 @@ namespace System.Data.OleDb
     {
         public OleDbParameter AddWithValue(string strNom_in, object objValeur_in)
         {
-            OleDbParameter param = new OleDbParameter { ParameterName = strNom_in, Value = objValeur_in, OleDbType = OleDbType.VarChar };
+            OleDbParameter param = new OleDbParameter { Value = objValeur_in, OleDbType = OleDbType.VarChar };
             Add(param);
             return param;
         }
 
         public OleDbParameter Add(string strNom_in, OleDbType typType_in)
         {
-            OleDbParameter param = new OleDbParameter { ParameterName = strNom_in, OleDbType = typType_in };
+            OleDbParameter param = new OleDbParameter { OleDbType = typType_in };
             Add(param);
             return param;
         }
@@ -196,10 +195,6 @@ namespace System.Data.OleDb
         public CommandType CommandType { get; set; }
         public OleDbConnection Connection { get; set; }
         public OleDbParameterCollection Parameters { get; } = new OleDbParameterCollection();
-
-        public OleDbCommand() : this("", null) { }
-
-        public OleDbCommand(string strSql_in) : this(strSql_in, null) { }
 
         public OleDbCommand(string strSql_in, OleDbConnection connection_in)
         {
@@ -315,8 +310,6 @@ namespace System.Data.OleDb
         public int FieldCount { get { return reader.FieldCount; } }
 
         public object this[string strNom_in] { get { return GetValue(reader.GetOrdinal(strNom_in)); } }
-
-        public object this[int intIndex_in] { get { return GetValue(intIndex_in); } }
 
         public bool Read()
         {
