@@ -261,6 +261,9 @@ namespace GarleNo
         /// </summary>
         public bool Creer(ref string strMessageError_out, string strConnectionDB_in = "")
         {
+            //Path de la DB
+            if (String.IsNullOrEmpty(strConnectionDB_in))
+                strConnectionDB_in = ClDB.AttPathEtNomDB;
             using (OleDbConnection connection = new OleDbConnection(cstConnectionJet + strConnectionDB_in))
             {
                 connection.Open();

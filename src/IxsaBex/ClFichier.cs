@@ -463,7 +463,7 @@ namespace GarleNo
             if (value.Contains("\""))
                 value = value.Replace("\"", "\"\"");
 
-            if (value.Contains(",") || value.Contains("\n") || value.Contains("\r") || value.Contains("\""))
+            if (value.Contains(",") || value.Contains(";") || value.Contains("\n") || value.Contains("\r") || value.Contains("\""))
                 value = $"\"{value}\"";
 
             return value;

@@ -8,6 +8,9 @@
 // de System.Data.OleDb avec uniquement les membres appelés par le projet.
 // Le travail est fait par SQLite (Mono.Data.Sqlite) : une "Data Source"
 // .mdb est un fichier SQLite, un fichier vide est une DB vide.
+// Comme Jet : le texte est comparé sans la casse (COLLATE NOCASE), les dates
+// #MM/dd/yyyy# sont lues, et une requête action enregistrée
+// (CREATE PROCEDURE [nom] AS ...) est gardée dans la table cachée MSysProcedures.
 //
 // ===========================================================
 
@@ -118,7 +121,7 @@ namespace System.Data.OleDb
             dtSchema.Columns.Add("TABLE_NAME");
 
             DataTable dtMaster = new DataTable();
-            using (SqliteCommand cmd = new SqliteCommand("SELECT name, type, sql FROM sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite_%' ORDER BY name", AttSqlite))
+            using (SqliteCommand cmd = new SqliteCommand("SELECT name, type, sql FROM sqlite_master WHERE type IN ('table','view') AND name NOT LIKE 'sqlite_%' AND name <> '" + OleDbCommand.cstTableProcedures + "' ORDER BY name", AttSqlite))
             using (SqliteDataReader reader = cmd.ExecuteReader())
                 dtMaster.Load(reader);
             IEnumerable<DataRow> lstObjets = dtMaster.Rows.Cast<DataRow>()
@@ -191,6 +194,8 @@ namespace System.Data.OleDb
 
     public class OleDbCommand : IDisposable
     {
+        internal const string cstTableProcedures = "MSysProcedures";
+
         public string CommandText { get; set; }
         public CommandType CommandType { get; set; }
         public OleDbConnection Connection { get; set; }
@@ -232,9 +237,18 @@ namespace System.Data.OleDb
                 throw new InvalidOperationException("ExecuteReader: Connection property has not been initialized or is not open.");
 
             List<string> lstAttachees = new List<string>();
-            string strSql = CommandType == CommandType.StoredProcedure ? "SELECT * FROM [" + CommandText.Trim('[', ']') + "]" : CommandText;
+            string strSql = CommandText;
             try
             {
+                if (CommandType == CommandType.StoredProcedure)
+                    strSql = DonnerRequeteEnregistree(CommandText.Trim('[', ']'));
+                Match mtcProcedure = Regex.Match(strSql, @"^\s*CREATE\s+PROC(?:EDURE)?\s+(?:\[([^\]]+)\]|(\w+))\s+AS\s+(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (mtcProcedure.Success)
+                {
+                    ExecuterSqlite("CREATE TABLE IF NOT EXISTS " + cstTableProcedures + " (Nom TEXT PRIMARY KEY COLLATE NOCASE, Requete TEXT)");
+                    ExecuterSqlite("INSERT INTO " + cstTableProcedures + " VALUES (?, ?)", mtcProcedure.Groups[1].Value + mtcProcedure.Groups[2].Value, mtcProcedure.Groups[3].Value);
+                    return default(T);
+                }
                 strSql = Regex.Replace(strSql, @"(\[[^\]]+\]|\w+)\s+IN\s+'([^']+)'", m =>
                 {
                     string strAlias = "jetin" + lstAttachees.Count;
@@ -262,25 +276,45 @@ namespace System.Data.OleDb
             }
         }
 
-        private void ExecuterSqlite(string strSql_in)
+        private object ExecuterSqlite(string strSql_in, params object[] tblValeurs_in)
         {
             using (SqliteCommand cmd = new SqliteCommand(strSql_in, Connection.AttSqlite))
-                cmd.ExecuteNonQuery();
+            {
+                foreach (object objValeur in tblValeurs_in)
+                    cmd.Parameters.Add(new SqliteParameter { Value = objValeur });
+                return cmd.ExecuteScalar();
+            }
         }
 
-        /// Hors des littéraux '...' : TOP n, NOW(), @@IDENTITY, paramètres @nom, COUNTER
+        /// Requête lancée par son nom : la requête action gardée dans MSysProcedures, sinon la vue (SELECT)
+        private string DonnerRequeteEnregistree(string strNom_in)
+        {
+            object objRequete = null;
+            if (Convert.ToInt32(ExecuterSqlite("SELECT count(*) FROM sqlite_master WHERE name = ?", cstTableProcedures)) > 0)
+                objRequete = ExecuterSqlite("SELECT Requete FROM " + cstTableProcedures + " WHERE Nom = ?", strNom_in);
+            return objRequete as string ?? "SELECT * FROM [" + strNom_in + "]";
+        }
+
+        /// Hors des littéraux '...' et des noms [...] : TOP n, NOW(), @@IDENTITY, paramètres @nom, COUNTER, #date#,
+        /// et dans CREATE / ALTER TABLE, les colonnes texte comparées sans la casse
         private static string TraduireSql(string strSql_in)
         {
             string strLimite = "";
-            string[] tblMorceaux = Regex.Split(strSql_in, @"('(?:[^']|'')*')");
+            bool blnDefinitionTable = Regex.IsMatch(strSql_in, @"^\s*(CREATE|ALTER)\s+TABLE\b", RegexOptions.IgnoreCase);
+            string[] tblMorceaux = Regex.Split(strSql_in, @"('(?:[^']|'')*'|\[[^\]]*\])");
             for (int i = 0; i < tblMorceaux.Length; i += 2)
             {
                 string strMorceau = tblMorceaux[i];
                 strMorceau = Regex.Replace(strMorceau, @"\bSELECT\s+TOP\s+(\d+)\b", m => { strLimite = " LIMIT " + m.Groups[1].Value; return "SELECT"; }, RegexOptions.IgnoreCase);
-                strMorceau = Regex.Replace(strMorceau, @"\bNOW\s*\(\s*\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
+                strMorceau = Regex.Replace(strMorceau, @"\bNOW\s*\(\s*\)", "(datetime('now','localtime'))", RegexOptions.IgnoreCase);
                 strMorceau = Regex.Replace(strMorceau, @"@@IDENTITY", "last_insert_rowid()", RegexOptions.IgnoreCase);
                 strMorceau = Regex.Replace(strMorceau, @"@\w+", "?");
                 strMorceau = Regex.Replace(strMorceau, @"\b(COUNTER|AUTOINCREMENT)\b(\s+PRIMARY\s+KEY)?", "INTEGER PRIMARY KEY AUTOINCREMENT", RegexOptions.IgnoreCase);
+                // #MM/dd/yyyy [HH:mm:ss]# : toujours dans l'ordre US, stocké comme les dates de SQLite
+                strMorceau = Regex.Replace(strMorceau, @"#(\d{1,2}/\d{1,2}/\d{4}(?:\s+\d{1,2}:\d{2}(?::\d{2})?)?)#", m =>
+                    "'" + DateTime.ParseExact(m.Groups[1].Value, new[] { "M/d/yyyy", "M/d/yyyy H:mm", "M/d/yyyy H:mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'");
+                if (blnDefinitionTable)
+                    strMorceau = Regex.Replace(strMorceau, @"\b(TEXT|MEMO|CHAR|VARCHAR|LONGTEXT)\b(\s*\(\s*\d+\s*\))?", "$0 COLLATE NOCASE", RegexOptions.IgnoreCase);
                 tblMorceaux[i] = strMorceau;
             }
             return string.Concat(tblMorceaux).TrimEnd().TrimEnd(';') + strLimite;

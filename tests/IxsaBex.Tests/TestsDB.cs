@@ -38,7 +38,7 @@ namespace IxsaBex.Tests
         {
             Assert.Equal(1, ClDB.InsertDBRequeteGenerique(ref strMessage, "[TA Utilisateurs]", "UtilisateurNom, UtilisateurPseudo", "'Dupont', 'jdu'", ClDB.AttConnection, true));
             Assert.Equal(2, ClDB.InsertDBRequeteGenerique("[TA Utilisateurs]", "UtilisateurNom, UtilisateurPseudo", "'Martin', 'pma'", ClDB.AttConnection, true));
-            Assert.Equal(1, ClDB.InsertDBRequeteGenerique("[TA Utilisateurs]", "UtilisateurNom", "'Leroy'", ClDB.AttConnection));
+            Assert.Equal(1, ClDB.InsertDBRequeteGenerique("[TA Utilisateurs]", "UtilisateurNom", "'Leroy'"));
 
             Assert.Equal(1, ClDB.CompterAvecRequeteGenerique("[TA Utilisateurs]", "UtilisateurNom = 'Dupont'"));
             Assert.Equal(3, ClDB.SelectAvecRequeteCount("SELECT count(*) FROM [TA Utilisateurs]"));
@@ -60,11 +60,18 @@ namespace IxsaBex.Tests
             // Sans popup : compter puis mettre à jour
             Assert.Equal(2, ClDB.GestionRequeteGenerique("", "utilisateurs", "[TA Utilisateurs]", "UtilisateurSMTP_Port = '25'", "UtilisateurSMTP_Server = 'smtp.ecole.be'", strDB, false, true, false, true));
             Assert.Equal(2, ClDB.CompterAvecRequeteGenerique("[TA Utilisateurs]", "UtilisateurSMTP_Server = 'smtp.ecole.be'"));
+            // Mise à jour seule, sur la DB courante
+            Assert.Equal(2, ClDB.GestionRequeteGenerique("", "utilisateurs", "[TA Utilisateurs]", "UtilisateurSMTP_Port = '25'", "UtilisateurSMTP_Server = 'smtp2.ecole.be'", "", false, false, false, true));
+            Assert.Equal(2, ClDB.CompterAvecRequeteGenerique("[TA Utilisateurs]", "UtilisateurSMTP_Server = 'smtp2.ecole.be'"));
 
             // Requête Access enregistrée, lancée par son nom
             Assert.Equal(ClDB.cstStatutRequeteCreee, ClDB.CreerRequete(strDB, "RQ_Utilisateurs", "SELECT UtilisateurNom FROM [TA Utilisateurs]"));
             Assert.True(ClDB.ExecuterRequeteAccessGenerique(ref strMessage, "RQ_Utilisateurs"), strMessage);
             Assert.False(ClDB.ExecuterRequeteAccessGenerique(ref strMessage, "RQ_Absente"));
+            // Requête action enregistrée (Jet : CREATE PROCEDURE), lancée par son nom
+            Assert.True(ClDB.ExecuterSQLGenerique(ref strMessage, "CREATE PROCEDURE [RQ_Port] AS UPDATE [TA Utilisateurs] SET UtilisateurSMTP_Port = '587' WHERE UtilisateurSMTP_Port = '25'"), strMessage);
+            Assert.True(ClDB.ExecuterRequeteAccessGenerique(ref strMessage, "RQ_Port"), strMessage);
+            Assert.Equal(2, ClDB.CompterAvecRequeteGenerique("[TA Utilisateurs]", "UtilisateurSMTP_Port = '587'"));
         }
 
         [Fact]
@@ -134,10 +141,11 @@ namespace IxsaBex.Tests
             foreach (string strColonne in new[] { ClDB.cstAnalyseDB, ClDB.cstAnalyseTable, ClDB.cstAnalyseColonne, ClDB.cstAnalyseStatut, ClDB.cstAnalyseValeurMinimum, ClDB.cstAnalyseValeurMaximum })
                 dtStatut.Columns.Add(strColonne);
             ClDB.UpdateDBRequeteGenerique("[TA Utilisateurs]", "1 = 1", "UtilisateurSMTP_Port = '25'", ClDB.cstConnectionDansPath + strSource);
-            ClDB.DonnerStatutADesColonnes(strSource, "ec232024.mdb", "TA Utilisateurs", new List<string> { "UtilisateurNom", "UtilisateurSMTP_Port", "UtilisateurAbsente" }, ref dtStatut);
+            ClDB.DonnerStatutADesColonnes(strSource, "ec232024.mdb", "TA Utilisateurs", new List<string> { "UtilisateurNom", "UtilisateurSMTP_Port", "UtilisateurAbsente", "UtilisateurPseudo" }, ref dtStatut);
             Assert.Equal(new object[] { "ec232024.mdb", "TA Utilisateurs", "UtilisateurNom", ClDB.cstStatutColonnePlusieursValeurs, "Dupont", "Martin" }, dtStatut.Rows[0].ItemArray);
             Assert.Equal(ClDB.cstStatutColonneUneValeur, dtStatut.Rows[1][ClDB.cstAnalyseStatut]);
             Assert.Equal(ClDB.cstStatutColonneInexistante, dtStatut.Rows[2][ClDB.cstAnalyseStatut]);
+            Assert.Equal(ClDB.cstStatutColonneVide, dtStatut.Rows[3][ClDB.cstAnalyseStatut]);
         }
 
         [Fact]
@@ -173,6 +181,7 @@ namespace IxsaBex.Tests
                 AttDateValiditeFin = new DateTime(2026, 8, 31, 23, 59, 0)
             };
             Assert.True(objParametre.Creer(ref strMessage, strDB), strMessage);
+            Assert.Equal(1, ClDB.CompterAvecRequeteGenerique("[TBL_PARAMETRE_DETAIL]", "DT_VALIDITE_DEBUT = #09/01/2025# AND DT_VALIDITE_FIN > #08/31/2026 23:58:30#"));
             Assert.False(objParametre.Creer(ref strMessage, strDB));
             Assert.StartsWith("Problème DB - Aucun record a été mis à jour", strMessage);
 
@@ -180,6 +189,7 @@ namespace IxsaBex.Tests
             Assert.True(objLu.Charger(ref strMessage), strMessage);
             Assert.Equal(new object[] { "Chemin", @"C:\Gips", 3, new DateTime(2026, 8, 31, 23, 59, 0) }, new object[] { objLu.AttLibelle, objLu.AttParametreAlpha, objLu.AttParametreNumerique, objLu.AttDateValiditeFin });
             Assert.Equal(Environment.UserName, objLu.AttMonitoringCreationUtilisateur);
+            Assert.Equal(DateTime.Today, objLu.AttMonitoringCreationDate.Date);
 
             // UpdateAvecAttributs : les clés [Where] dans le WHERE, le reste dans le SET
             objLu.AttParametreAlpha = "/opt/gips";
@@ -198,7 +208,7 @@ namespace IxsaBex.Tests
             objRelu.AttLibelle = "Chemin Gips";
             objRelu.AttParametreNumerique = 9;
             Assert.True(objRelu.SauverLibelleEtParametre(ref strMessage), strMessage);
-            new ClParametre(ClParametre.cstGroupeGipsForms, "VERSION", "Version", "1.2", 0).Creer(ref strMessage, strDB);
+            Assert.True(new ClParametre(ClParametre.cstGroupeGipsForms, "VERSION", "Version", "1.2", 0).Creer(ref strMessage), strMessage);
             MngParametre objRecapitulatif = new MngParametre(ClParametre.cstGroupeGipsForms);
             Assert.True(objRecapitulatif.ChargerRecapitulatifAnnee(ref strMessage), strMessage);
             Assert.Equal(new object[] { 2, "PATH", "VERSION" }, new object[] { objRecapitulatif.AttNombreRecords, objRecapitulatif.AttCodeMinimum, objRecapitulatif.AttCodeMaximum });
@@ -220,7 +230,7 @@ namespace IxsaBex.Tests
             Assert.True(new ClUtilisateur { AttNom = "Martin", AttPseudo = "jdu" }.CreerUtilisateur(ref strMessage, "", true));
 
             ClUtilisateur objLu = new ClUtilisateur();
-            Assert.True(objLu.Charger("Dupont Jean", false));
+            Assert.True(objLu.Charger("dupont JEAN", false));
             Assert.Equal(new object[] { 1, "", true, false }, new object[] { objLu.AttId, objLu.AttPseudo, objLu.VerifierMotDePasse("12345", "secret"), objLu.VerifierMotDePasse("12345", "autre") });
             Assert.True(objLu.Charger("jdu"));
             Assert.Equal("Martin", objLu.AttNom);

@@ -201,16 +201,16 @@ namespace IxsaBex.Tests
             DataTable dtEleves = new DataTable();
             dtEleves.Columns.Add("Nom");
             dtEleves.Columns.Add("Remarque");
-            dtEleves.Rows.Add("Dupont", "a, \"b\"");
+            dtEleves.Rows.Add("Dupont;Jean", "a, \"b\"");
             ClFichier.TransfererDataTableDansCsv(dtEleves, Path.Combine(strRepertoire, "eleves.csv"));
-            Assert.Equal("Nom;Remarque" + Environment.NewLine + "Dupont;\"a, \"\"b\"\"\"" + Environment.NewLine, File.ReadAllText(Path.Combine(strRepertoire, "eleves.csv")));
+            Assert.Equal("Nom;Remarque" + Environment.NewLine + "\"Dupont;Jean\";\"a, \"\"b\"\"\"" + Environment.NewLine, File.ReadAllText(Path.Combine(strRepertoire, "eleves.csv")));
             using (DataGridView dgvEleves = new DataGridView { DataSource = dtEleves, BindingContext = new BindingContext() })
             {
                 Outils.AppelerEtRepondre(() => ClFichier.ExporterDataGridDansCSV(dgvEleves, Path.Combine(strRepertoire, "dgv1.csv"), "Remarque"), "Export");
                 Outils.AppelerEtRepondre(() => ClFichier.ExporterDataGridDansCSV(dgvEleves, Path.Combine(strRepertoire, "dgv2.csv"), new Dictionary<string, string> { { "Nom", "Nom de l'élève" } }), "Export");
             }
             Assert.Equal("Remarque\r\na, \"b\"\r\n".Replace("\r\n", Environment.NewLine), File.ReadAllText(Path.Combine(strRepertoire, "dgv1.csv")));
-            Assert.Equal("Nom de l'élève\r\nDupont\r\n".Replace("\r\n", Environment.NewLine), File.ReadAllText(Path.Combine(strRepertoire, "dgv2.csv")));
+            Assert.Equal("Nom de l'élève\r\nDupont,Jean\r\n".Replace("\r\n", Environment.NewLine), File.ReadAllText(Path.Combine(strRepertoire, "dgv2.csv")));
 
             // Site web : présence, téléchargement et dézippage
             string strSite = "http://127.0.0.1:" + site.AttPort + "/";

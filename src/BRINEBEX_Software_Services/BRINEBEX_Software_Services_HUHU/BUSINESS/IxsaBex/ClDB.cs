@@ -435,6 +435,11 @@ namespace GarleNo
             int intMaxID = 0;
             DialogResult result = DialogResult.Yes;
 
+            if (string.IsNullOrEmpty(strConnectionDB_in))
+            {
+                strConnectionDB_in = AttPathEtNomDB;
+            }
+
             // ➤ Étape 1 : Compter les enregistrements concernés
             if (blnCompterAvecPopup_in | blnCompterSansPopup_in)
             {
@@ -442,10 +447,6 @@ namespace GarleNo
 
                 try
                 {
-                    if (string.IsNullOrEmpty(strConnectionDB_in))
-                    {
-                        strConnectionDB_in = AttPathEtNomDB;
-                    }
                     using (OleDbConnection conn = new OleDbConnection(cstConnectionDansPath + strConnectionDB_in))
                     {
                         conn.Open();
@@ -725,6 +726,10 @@ namespace GarleNo
 
             try
             {
+                if (string.IsNullOrEmpty(strConnectionDB_in))
+                {
+                    strConnectionDB_in = cstConnectionDansPath + AttPathEtNomDB;
+                }
                 using (OleDbConnection conn = new OleDbConnection(strConnectionDB_in))
                 {
                     conn.Open();
@@ -1595,7 +1600,7 @@ namespace GarleNo
                                     using (OleDbDataReader reader = cmd.ExecuteReader())
                                     {
                                         bool blnEstVide = true;
-                                        if (reader.Read())
+                                        if (reader.Read() && reader["MinValue"] != DBNull.Value)
                                         {
                                             blnEstVide=false;
                                             string strMin = reader["MinValue"].ToString();
