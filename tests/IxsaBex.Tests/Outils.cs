@@ -139,10 +139,24 @@ namespace IxsaBex.Tests
             return File.ReadAllLines(strFichier);
         }
 
-        public static void Xdotool(string strArguments_in)
+        /// xdotool, arrêté au bout de 5 s (un "search --sync" dont la fenêtre ne vient pas) ; vrai s'il a réussi
+        public static bool Xdotool(string strArguments_in)
         {
-            using (Process process = Process.Start(new ProcessStartInfo("xdotool", strArguments_in) { UseShellExecute = false, RedirectStandardOutput = true }))
-                process.WaitForExit();
+            using (Process process = Process.Start(new ProcessStartInfo("xdotool", strArguments_in) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
+            {
+                if (process.WaitForExit(5000))
+                    return process.ExitCode == 0;
+                process.Kill();
+                return false;
+            }
+        }
+
+        /// Répéter les ordres xdotool (un clic envoyé avant que la fenêtre le prenne) jusqu'à la condition, 20 s en tout.
+        /// Une touche est un ordre à part, sans fenêtre : dans la chaîne d'un "search", son relâchement va à la boîte déjà fermée (BadWindow)
+        /// et un Return arrivait plus tard à une boîte de ce processus-ci (L10).
+        public static bool XdotoolJusqua(Func<bool> fncCondition_in, params string[] tblOrdres_in)
+        {
+            return Attendre(() => { tblOrdres_in.All(o => Xdotool(o)); return Attendre(fncCondition_in, 3000); });
         }
     }
 

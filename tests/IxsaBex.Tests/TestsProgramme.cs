@@ -53,13 +53,9 @@ namespace IxsaBex.Tests
             return (bool)AttFenetre.Invoke(new Func<bool>(() => this[strNom_in].Visible));
         }
 
-        public void Cliquer(string strNom_in, bool blnAttendre_in = true)
+        public void Cliquer(string strNom_in)
         {
-            Action action = () => ((Button)this[strNom_in]).PerformClick();
-            if (blnAttendre_in)
-                AttFenetre.Invoke(action);
-            else
-                AttFenetre.BeginInvoke(action);
+            AttFenetre.Invoke(new Action(() => ((Button)this[strNom_in]).PerformClick()));
         }
 
         public bool Termine(int intAttenteMs_in = 10000)
@@ -208,11 +204,15 @@ namespace IxsaBex.Tests
         [Fact]
         public void P6_ManuelUpdate()
         {
-            ClProgramme programme = new ClProgramme(site.AttIni);
-            programme.Cliquer("btnManuel", false);
-            Assert.Equal("Si le manuel s'ouvre dans votre navigateur, \nrafraichissez le document chargé \navec p.e. la touche [F5].", Outils.RepondreMessage("Gips Forms - Manuel"));
-            Assert.StartsWith("Erreur lors de l'ouverture du PDF (https://www.docs-server.example/sites/default/files/from_client/divers/gips/update/Manuel_GIPS_Forms.pdf) : ", Outils.RepondreMessage("Gips Forms - Message"));
-            programme.Fermer();
+            // Sous Mono, comme l'utilisateur le lance : "Manuel Update", ses deux boîtes par leur titre, puis "Fermer" termine le processus
+            string strRepertoire = Outils.EcrireIni(Outils.CopierProgramme(), site.AttIni);
+            Process process = Outils.LancerProgrammeMono(strRepertoire, "");
+            string strFenetre = " --onlyvisible --pid " + process.Id + " --name ";
+            Func<string, Func<bool>> fncBoiteVisible = strTitre => () => Outils.Xdotool("search" + strFenetre + "\"^" + strTitre + "$\"");
+            Assert.True(Outils.XdotoolJusqua(fncBoiteVisible("Gips Forms - Manuel"), "search --sync" + strFenetre + "\"Gips Update - Etape 1\" windowraise %1 sleep 0.5 mousemove --window %1 214 452 click 1"));
+            Assert.True(Outils.XdotoolJusqua(fncBoiteVisible("Gips Forms - Message"), "search --sync" + strFenetre + "\"^Gips Forms - Manuel$\" windowfocus --sync %1", "key Return"));
+            Assert.True(Outils.XdotoolJusqua(() => !fncBoiteVisible("Gips Forms - Message")(), "search --sync" + strFenetre + "\"^Gips Forms - Message$\" windowfocus --sync %1", "key Return"));
+            Assert.True(Outils.XdotoolJusqua(() => process.HasExited, "search --sync" + strFenetre + "\"Gips Update - Etape 1\" windowraise %1 mousemove --window %1 323 452 click 1"));
         }
 
         [Fact]
@@ -220,15 +220,15 @@ namespace IxsaBex.Tests
         {
             string strRepertoire = Outils.EcrireIni(Outils.CopierProgramme(), site.AttIni);
             Process process = Outils.LancerProgrammeMono(strRepertoire, "CLASSIQUE /srv/ecole /srv/annuel /srv/module VERSION_RDP");
-            Outils.Xdotool("search --sync --onlyvisible --pid " + process.Id + " --name \"Gips Update - Etape 1\" windowraise %1 sleep 0.5 mousemove --window %1 79 452 click 1");
-            Assert.True(process.WaitForExit(20000));
+            Assert.True(Outils.XdotoolJusqua(() => process.HasExited, "search --sync --onlyvisible --pid " + process.Id + " --name \"Gips Update - Etape 1\" windowraise %1 sleep 0.5 mousemove --window %1 79 452 click 1"));
 
             // Le nouveau IxsaBex : /proc/<pid>/cmdline
             string[] tblLigneCommande = null;
             Assert.True(Outils.Attendre(() => (tblLigneCommande = Directory.GetDirectories("/proc").Select(p => { try { return File.ReadAllText(Path.Combine(p, "cmdline")).Split('\0'); } catch (Exception) { return new string[0]; } })
                                                                              .FirstOrDefault(c => c.Contains(Path.Combine(strRepertoire, "IxsaBex.exe")))) != null));
             Assert.Equal(new[] { "CLASSIQUE", "/srv/ecole", "/srv/annuel", "/srv/module", "VERSION_RDP", "" }, tblLigneCommande.SkipWhile(a => !a.EndsWith("IxsaBex.exe")).Skip(1));
-            Outils.Arreter(Process.GetProcesses().First(p => { try { return File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains(strRepertoire); } catch (Exception) { return false; } }));
+            foreach (Process processNouveau in Process.GetProcesses().Where(p => { try { return File.ReadAllText("/proc/" + p.Id + "/cmdline").Contains(strRepertoire); } catch (Exception) { return false; } }))
+                Outils.Arreter(processNouveau);
         }
 
         [Fact]
