@@ -67,6 +67,7 @@ namespace GarleNo
 
         public static string BackuperRepertoire(string strPathRepertoireABackuper_in, string strNomBackup = "_backup_", bool blnDeplacerRepertoire_in = false)
             {
+            strPathRepertoireABackuper_in = strPathRepertoireABackuper_in.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar); // répertoire donné avec son séparateur final (comme les constantes)
             string strCheminDossierSource = System.IO.Path.GetDirectoryName(strPathRepertoireABackuper_in);
             string strDateHeure = DateTime.Now.ToString("yyyyMMdd-HHmmss");
             // Chemin du répertoire de sauvegarde

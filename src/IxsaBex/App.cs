@@ -25,7 +25,7 @@ namespace GarleNo
         public const string cstFiltreFormationOrganisation = "No form./No org. CF";
 
         public const string cstProfTriAlphabétique = "Nom";
-        public const string cstProfTriId = "No étudiant";
+        public const string cstProfTriId = "Id";
 
 
         public const string cstEtapeEstimation = "Etape Estimation : ";

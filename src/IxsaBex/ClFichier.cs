@@ -160,7 +160,7 @@ namespace GarleNo
                 cheminComplet = Path.Combine(strRepertoireOutput_in, strNomFichier_in);
             try
             {
-                if (!Directory.Exists(strRepertoireOutput_in))
+                if (!string.IsNullOrEmpty(strRepertoireOutput_in) && !Directory.Exists(strRepertoireOutput_in))
                     return "";
 
                 if (File.Exists(cheminComplet))
@@ -229,7 +229,7 @@ namespace GarleNo
             string strCheminComplet = Path.Combine(strNomRepertoire_in, strNomProgramme_in);
             try
             {
-                Process process = Process.Start(new ProcessStartInfo
+                using Process process = Process.Start(new ProcessStartInfo
                 {
                     FileName = strCheminComplet,
                     UseShellExecute = true,
@@ -237,7 +237,14 @@ namespace GarleNo
                 });
                 if (process != null)
                 {
-                    process.WaitForInputIdle(intTempsVerification_in);
+                    try
+                    {
+                        process.WaitForInputIdle(intTempsVerification_in);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        process.WaitForExit(intTempsVerification_in); // pas de fenêtre (batch, programme console)
+                    }
                     if (!process.HasExited)
                     {
                         if (blnArreterProgrammeEnCours_in)
@@ -392,7 +399,7 @@ namespace GarleNo
                     if (sectionTrouvee)
                     {
                         string[] parties = ligneTrimmed.Split(new[] { '=' }, 2);
-                        if (parties[0].Trim() == strParam_in)
+                        if (parties[0].Trim() == strParam_in && parties.Length > 1)
                         {
                             return parties[1].Trim();
                         }
@@ -555,7 +562,11 @@ namespace GarleNo
                 {
                     Console.WriteLine(Environment.NewLine + "Décompression du zip...");
                     
-                    ZipFile.ExtractToDirectory(cheminComplet, strRepertoireOutput_in, Encoding.GetEncoding(1252));
+                    // dézippé à part puis copié en écrasant les fichiers d'une installation précédente
+                    string strRepertoireDezip = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                    ZipFile.ExtractToDirectory(cheminComplet, strRepertoireDezip, Encoding.GetEncoding(1252));
+                    ClRepertoire.DupliquerRepertoire(strRepertoireDezip, strRepertoireOutput_in);
+                    Directory.Delete(strRepertoireDezip, true);
                     
                     Console.WriteLine(Environment.NewLine + "Fichier décompressé avec succès dans : " + strRepertoireOutput_in);
                     File.Delete(cheminComplet); // On supprime le fichier zip

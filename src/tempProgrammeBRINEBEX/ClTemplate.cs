@@ -134,7 +134,7 @@ namespace GarleNo
         /// <returns>true si réussite</returns>
         public Boolean Creer(ref string strMessageError_out, string strConnectionDB_in = "")
         {
-            using (OleDbConnection objConnexionDonnees = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + strConnectionDB_in))
+            using (OleDbConnection objConnexionDonnees = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + (String.IsNullOrEmpty(strConnectionDB_in) ? ClDB.AttPathEtNomDB : strConnectionDB_in)))
             {
                 objConnexionDonnees.Open();
 
@@ -177,7 +177,7 @@ namespace GarleNo
         /// <returns>true si réussite</returns>
         public Boolean Sauver(ref string strMessageError_out, string strConnectionDB_in = "")
         {
-            using (OleDbConnection objConnexionDonnees = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + strConnectionDB_in))
+            using (OleDbConnection objConnexionDonnees = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + (String.IsNullOrEmpty(strConnectionDB_in) ? ClDB.AttPathEtNomDB : strConnectionDB_in)))
             {
                 objConnexionDonnees.Open();
 
@@ -196,8 +196,7 @@ namespace GarleNo
 
                 try
                 {
-                    ClDB.UpdateAvecAttributs(recordAInserer, cstDBTableTemplate, objConnexionDonnees);
-                    return true;
+                    return ClDB.UpdateAvecAttributs(recordAInserer, cstDBTableTemplate, objConnexionDonnees);
                 }
                 catch (Exception except)
                 {

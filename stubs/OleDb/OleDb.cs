@@ -366,14 +366,15 @@ namespace System.Data.OleDb
             return typType == typeof(long) ? typeof(int) : typType;
         }
 
-        /// Colonnes ColumnName et DataType, comme OleDb
+        /// Colonnes ColumnName, DataType et IsLong (mémo), comme OleDb
         public DataTable GetSchemaTable()
         {
             DataTable dtSchema = new DataTable();
             dtSchema.Columns.Add("ColumnName", typeof(string));
             dtSchema.Columns.Add("DataType", typeof(Type));
+            dtSchema.Columns.Add("IsLong", typeof(bool));
             for (int i = 0; i < reader.FieldCount; i++)
-                dtSchema.Rows.Add(reader.GetName(i), GetFieldType(i));
+                dtSchema.Rows.Add(reader.GetName(i), GetFieldType(i), Regex.IsMatch(reader.GetDataTypeName(i), @"^(MEMO|LONGTEXT)\b", RegexOptions.IgnoreCase));
             return dtSchema;
         }
 

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using GarleNo;
@@ -138,6 +140,16 @@ namespace IxsaBex.Tests
             Thread.Sleep(200);
             return File.ReadAllLines(strFichier);
         }
+
+        /// Fichiers ouverts par ce processus-ci (liens de /proc/self/fd)
+        public static string[] DonnerFichiersOuverts()
+        {
+            byte[] tblLien = new byte[4096];
+            return Directory.GetFiles("/proc/self/fd").Select(f => Encoding.UTF8.GetString(tblLien, 0, Math.Max(0, readlink(f, tblLien, tblLien.Length)))).ToArray();
+        }
+
+        [DllImport("libc")]
+        private static extern int readlink(string strChemin_in, byte[] tblLien_out, int intTaille_in);
 
         /// xdotool, arrêté au bout de 5 s (un "search --sync" dont la fenêtre ne vient pas) ; vrai s'il a réussi
         public static bool Xdotool(string strArguments_in)

@@ -2,7 +2,9 @@ extern alias ixsabex;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using GarleNo;
 using Xunit;
@@ -98,6 +100,7 @@ namespace IxsaBex.Tests
             string strSource = CreerDBAvecUtilisateurs("ec232024.mdb", "Dupont", "Martin");
             Assert.True(ClDB.VerifierTableExiste(strDB, "TA Utilisateurs"));
             Assert.True(ClDB.VeriferTableAccessExiste(strDB, "ta utilisateurs"));
+            Assert.DoesNotContain(strDB, Outils.DonnerFichiersOuverts());
             Assert.False(ClDB.VerifierTableExiste(strDB, "TA Absente"));
 
             Assert.True(ClDB.AjouterColonne(ref strMessage, strDB, "TA Utilisateurs", "UtilisateurActif", "YESNO"));
@@ -107,6 +110,9 @@ namespace IxsaBex.Tests
             Assert.Equal("INTEGER", ClDB.DonnerTypeDUneColonne(strDB, "TA Utilisateurs", "UtilisateurId"));
             Assert.Equal("DATETIME", ClDB.DonnerTypeDUneColonne(strDB, "TA Utilisateurs", "UtilisateurDiagnosticDate"));
             Assert.Equal("TEXT(255)", ClDB.DonnerTypeDUneColonne(strDB, "TA Utilisateurs", "UtilisateurTel"));
+            ClDB.AjouterColonne(strDB, "TA Utilisateurs", "UtilisateurSolde", "CURRENCY");
+            ClDB.AjouterColonne(strDB, "TA Utilisateurs", "UtilisateurRemarque", "MEMO");
+            Assert.Equal(new[] { "CURRENCY", "MEMO" }, new[] { ClDB.DonnerTypeDUneColonne(strDB, "TA Utilisateurs", "UtilisateurSolde"), ClDB.DonnerTypeDUneColonne(strDB, "TA Utilisateurs", "UtilisateurRemarque") });
             Assert.True(ClDB.SupprimerColonne(ref strMessage, strDB, "TA Utilisateurs", "UtilisateurTel"), strMessage);
             Assert.False(ClDB.VerifierColonneExiste(strDB, "TA Utilisateurs", "UtilisateurTel"));
             Assert.False(ClDB.SupprimerColonne(ref strMessage, strDB, "TA Utilisateurs", "UtilisateurTel"));
@@ -184,6 +190,18 @@ namespace IxsaBex.Tests
             Assert.Equal(1, ClDB.CompterAvecRequeteGenerique("[TBL_PARAMETRE_DETAIL]", "DT_VALIDITE_DEBUT = #09/01/2025# AND DT_VALIDITE_FIN > #08/31/2026 23:58:30#"));
             Assert.False(objParametre.Creer(ref strMessage, strDB));
             Assert.StartsWith("Problème DB - Aucun record a été mis à jour", strMessage);
+            // Sur un poste dont la culture met le mois en premier : la date reste la même
+            CultureInfo cultureUtilisateur = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                Assert.True(new ClParametre("POSTE", "US", "Poste US", "", 0) { AttDateValiditeFin = new DateTime(2026, 8, 31) }.Creer(ref strMessage, strDB), strMessage);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = cultureUtilisateur;
+            }
+            Assert.Equal(1, ClDB.CompterAvecRequeteGenerique("[TBL_PARAMETRE_DETAIL]", "DT_VALIDITE_FIN = #08/31/2026#"));
 
             ClParametre objLu = new ClParametre(ClParametre.cstGroupeGipsForms, ClParametre.cstCodeGipsFormsPath);
             Assert.True(objLu.Charger(ref strMessage), strMessage);
@@ -242,6 +260,11 @@ namespace IxsaBex.Tests
             Assert.True(ClUtilisateurLogge.Charger("pma"));
             Assert.Equal(new object[] { "Martin", 2, true }, new object[] { ClUtilisateurLogge.AttNom, ClUtilisateurLogge.AttId, ClUtilisateurLogge.VerifierMotDePasse("999", "neuf") });
             Assert.Equal("Mart", ClUtilisateurLogge.DonnerNomLogge(4));
+
+            // Matricule et mot de passe de plus de 50 caractères ensemble
+            objLu.AttPassword = objLu.CrypterMotDePasse("12345678901", "une phrase de passe de plus de quarante caractères");
+            Assert.True(objLu.VerifierMotDePasse("12345678901", "une phrase de passe de plus de quarante caractères"));
+            Assert.False(objLu.VerifierMotDePasse("12345678901", "une phrase de passe de plus de quarante caractèreS"));
 
             Assert.False(new ClUtilisateur().CreerUtilisateur(ref strMessage));
             Assert.Equal("Problème DB - [TA Utilisateurs] - Nom manquant ou DB absente - Aucun record a été mis à jour", strMessage);

@@ -217,6 +217,7 @@ namespace IxsaBex.Tests
             Assert.True(ClFichier.CheckSIPdfSurLeWeb(strSite + "BRINEBEX/BRINEBEX_OBRILIX.brinebex"));
             Assert.False(ClFichier.CheckSIPdfSurLeWeb(strSite + "BRINEBEX/absent.pdf"));
             Assert.Equal("", await ClFichier.Telecharger("IxsaBexExecutor.zip", strRepertoire, "Maj", true, true, strSite, "BRINEBEX", true));
+            Assert.Equal("", await ClFichier.Telecharger("IxsaBexExecutor.zip", strRepertoire, "Maj", true, true, strSite, "BRINEBEX", true));
             Assert.Equal(new[] { "IxsaBexExecutor.exe" }, Directory.GetFiles(Path.Combine(strRepertoire, "Maj")).Select(Path.GetFileName));
             Assert.Equal("Le fichier " + Path.Combine(strRepertoire, "Maj", "IxsaBexExecutor.exe") + " existe déjà !", await ClFichier.Telecharger("IxsaBexExecutor.exe", strRepertoire, "Maj", false, false, strSite, "BRINEBEX"));
             Assert.StartsWith("Une erreur s'est produite lors du téléchargement absent.zip", await ClFichier.Telecharger("absent.zip", strRepertoire, "Maj", true, false, strSite));
@@ -255,6 +256,7 @@ namespace IxsaBex.Tests
             string strBackup = ClRepertoire.BackuperRepertoire(strModule, "_svg_");
             Assert.Matches("^" + strRepertoire + "/Backup/Module_svg_[0-9]{8}-[0-9]{6}$", strBackup);
             Assert.True(File.Exists(Path.Combine(strBackup, "sous", "a.txt")));
+            Assert.Matches("^" + strRepertoire + "/Backup/Module_bis_[0-9]{8}-[0-9]{6}$", ClRepertoire.BackuperRepertoire(strModule + "/", "_bis_"));
 
             Assert.True(ClRepertoire.RemplacerVirguleParE(strModule));
             Assert.True(File.Exists(Path.Combine(strModule, "école.mdb")));

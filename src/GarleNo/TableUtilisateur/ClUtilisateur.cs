@@ -287,6 +287,10 @@ namespace GarleNo
             if (blnAssurerUnicitePseudo_in)
             {
                 this.EffacerPseudo(ref strMessageError_out, this.AttPseudo, strConnectionDB_in);
+                if (!String.IsNullOrEmpty(strMessageError_out))
+                {
+                    return false;
+                }
             }
 
 
@@ -456,7 +460,7 @@ namespace GarleNo
             long lngTotal = 0;
             for (int intRow2 = 1; intRow2 <= strPhraseRef.Length; intRow2 ++)
             {
-                long temp = strPhraseRef[intRow2-1] * tblCoeff[intRow2] + tblCoeff[intRow2];
+                long temp = strPhraseRef[intRow2-1] * tblCoeff[(intRow2 - 1) % 50 + 1] + tblCoeff[(intRow2 - 1) % 50 + 1]; // au-delà de 50 caractères, les coefficients reprennent au début
                 lngTotal += temp;
             }
 

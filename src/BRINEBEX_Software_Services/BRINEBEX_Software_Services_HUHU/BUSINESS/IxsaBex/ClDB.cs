@@ -326,7 +326,7 @@ namespace GarleNo
                 if ((prop.PropertyType == typeof(DateTime)))
                 {
                     DateTime date = (DateTime)value;
-                    param.Value = "#" + date.ToString("dd/MM/yyyy HH:mm:ss") + "#"; 
+                    param.Value = new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second); // à la seconde, sans passer par un texte dépendant de la culture
                 }
                 else
                 {
@@ -391,6 +391,7 @@ namespace GarleNo
             }
             catch (Exception ex)
             {
+                ClDebug.GererErreur(ex, "DB 395", "UpdateAvecAttributs", "Try-catch - lors de l'update de " + strTableNom_in + " [" + ex.Message + "]");
                 return false;
             }
 
@@ -577,7 +578,7 @@ namespace GarleNo
                         {
                             strResultatCle01_out += col1;
                         }
-                        else if(strResultatCle01_out!=col1)
+                        else if (!strResultatCle01_out.Split(new[] { Environment.NewLine }, StringSplitOptions.None).Contains(col1))
                         {
                             strResultatCle01_out += Environment.NewLine + col1;
                         }
@@ -586,7 +587,7 @@ namespace GarleNo
                         {
                             strResultatCle02_out += col2;
                         }
-                        else if (strResultatCle02_out != col2)
+                        else if (!strResultatCle02_out.Split(new[] { Environment.NewLine }, StringSplitOptions.None).Contains(col2))
                         {
                             strResultatCle02_out += Environment.NewLine + col2;
                         }
@@ -595,7 +596,7 @@ namespace GarleNo
                         {
                             strResultatDetails_out += col3;
                         }
-                        else if (strResultatDetails_out != col3)
+                        else if (!strResultatDetails_out.Split(new[] { Environment.NewLine }, StringSplitOptions.None).Contains(col3))
                         {
                             strResultatDetails_out += Environment.NewLine + col3;
                         }
@@ -881,7 +882,7 @@ namespace GarleNo
         public static bool VeriferTableAccessExiste(string strDBPath_in, string strNomTable_in)
         {
             string strNomTableSource = strNomTable_in.ToUpper();
-            OleDbConnection conn = new OleDbConnection(cstConnectionDansPath + strDBPath_in + ";");
+            using OleDbConnection conn = new OleDbConnection(cstConnectionDansPath + strDBPath_in + ";");
             conn.Open();
             DataTable schema = conn.GetSchema("Tables");
 
@@ -961,7 +962,7 @@ namespace GarleNo
                         {
                             if (row["ColumnName"].ToString() == strNomColonne_in)
                             {
-                                strResultat = DonnerSqlDataType(row["DataType"]);
+                                strResultat = DonnerSqlDataType(row["DataType"], (bool)row["IsLong"]);
                             }
                         }
                     }
@@ -970,7 +971,7 @@ namespace GarleNo
             return strResultat;
         }
 
-        private static string DonnerSqlDataType(object dataType)
+        private static string DonnerSqlDataType(object dataType, bool blnLong_in = false)
         {
             Type type = (Type)dataType;
 
@@ -981,6 +982,10 @@ namespace GarleNo
             if (type == typeof(double)) return "DOUBLE";
             if (type == typeof(DateTime)) return "DATETIME";
             if (type == typeof(bool)) return "YESNO";
+            if (type == typeof(string) && blnLong_in) return "MEMO";
+            if (type == typeof(decimal)) return "CURRENCY";
+            if (type == typeof(byte)) return "BYTE";
+            if (type == typeof(float)) return "REAL";
             return "TEXT(255)";
         }
 
@@ -1550,7 +1555,7 @@ namespace GarleNo
                     foreach (DataRow row in schemaTable.Rows)
                     {
                         string columnName = "[" + row["ColumnName"].ToString() + "]";
-                        string dataType = DonnerSqlDataType(row["DataType"]);
+                        string dataType = DonnerSqlDataType(row["DataType"], (bool)row["IsLong"]);
 
                         createSql += $"{columnName} {dataType}, ";
                     }
