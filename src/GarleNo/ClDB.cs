@@ -1676,7 +1676,7 @@ namespace GarleNo
             }
             catch (Exception ex)
             {
-                return "CREA_KO : " + ex.Message;
+                return cstStatutRequeteCreationAvecErreur + " : " + ex.Message;
             }
         }
 

@@ -136,7 +136,7 @@ namespace GarleNo
 
             DateTime maintenant = DateTime.Now;
             string toDays = maintenant.ToString("yyyyMMdd-HHmmss");
-            string backUpRepertoire = Path.Combine(cheminDossierParent, "Backup");
+            string backUpRepertoire = Path.Combine(cheminDossierParent, ClRepertoire.cstSousRepertoireBackup);
             Directory.CreateDirectory(backUpRepertoire);
 
             string nomSauvegarde = nomSansExtension + strNomBackup + toDays + extension;

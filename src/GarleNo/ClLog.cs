@@ -26,7 +26,7 @@ namespace GarleNo
                 // Lire location log dans GipsForms.ini
                 if (String.IsNullOrEmpty(strPathLogSiel))
                     {
-                    string strPathLogSielIni = ClFichier.LectureValeurParamIni("GipsForms.ini", "[LOG]", "SIEL", "");
+                    string strPathLogSielIni = ClFichier.LectureValeurParamIni(ClFichier.cstIniGipsForms, "[LOG]", "SIEL", "");
                     if (!String.IsNullOrEmpty(strPathLogSielIni))
                         {
                         strPathLogSiel = strPathLogSielIni;
@@ -64,7 +64,7 @@ namespace GarleNo
                 // Lire location log dans GipsForms.ini
                 if (String.IsNullOrEmpty(strPathLogGipsForms))
                     {
-                    string strPathLogGipsFormsIni = ClFichier.LectureValeurParamIni("GipsForms.ini", "[LOG]", "GIPSFORMS", "");
+                    string strPathLogGipsFormsIni = ClFichier.LectureValeurParamIni(ClFichier.cstIniGipsForms, "[LOG]", "GIPSFORMS", "");
                     if (!String.IsNullOrEmpty(strPathLogGipsFormsIni))
                         {
                         strPathLogGipsForms = strPathLogGipsFormsIni;
@@ -102,7 +102,7 @@ namespace GarleNo
                 // Lire location log dans GipsForms.ini
                 if (String.IsNullOrEmpty(strPathLogRNBis))
                     {
-                    string strPathLogRNBisIni = ClFichier.LectureValeurParamIni("GipsForms.ini", "[LOG]", "RNBis", "");
+                    string strPathLogRNBisIni = ClFichier.LectureValeurParamIni(ClFichier.cstIniGipsForms, "[LOG]", "RNBis", "");
                     if (!String.IsNullOrEmpty(strPathLogRNBisIni))
                         {
                         strPathLogRNBis = strPathLogRNBisIni;

@@ -25,7 +25,7 @@ namespace GarleNo
         /// <summary>
         /// Affiche un message OK avec un point d'exclamation.  On peut décider de l'écrire dans le .log .
         /// </summary>
-        public static void AfficherMessageOKExclamation(String strMsg_in, bool inAMettreDansLog = false, string strTitreGipsFormsBRINEBEX = "Gips Forms - Message")
+        public static void AfficherMessageOKExclamation(String strMsg_in, bool inAMettreDansLog = false, string strTitreGipsFormsBRINEBEX = ClLibelle.cstTitreMessageGipsForm)
             {
             MessageBox.Show(strMsg_in, strTitreGipsFormsBRINEBEX, MessageBoxButtons.OK, MessageBoxIcon.Exclamation); // OK et point d'exclamation
 
@@ -38,10 +38,10 @@ namespace GarleNo
         /// <summary>
         /// Affiche un message OK avec ?.  On peut décider de l'écrire dans le .log .
         /// </summary>
-        public static void AfficherMessageOKInformatif(String strMsg_in, bool inAMettreDansLog = false, string strTitreGipsFormsBRINEBEX = "Gips Forms - Message")
+        public static void AfficherMessageOKInformatif(String strMsg_in, bool inAMettreDansLog = false, string strTitreGipsFormsBRINEBEX = ClLibelle.cstTitreMessageGipsForm)
             {
             // Remplacer les " - Description Erreur " par des sauts de lignes pour que soit plus lisible 
-            strMsg_in = strMsg_in.Replace(" - Description Erreur ", "\n - Description Erreur ");
+            strMsg_in = strMsg_in.Replace(ClLibelle.cstLibelleDescriptionErreur, "\n" + ClLibelle.cstLibelleDescriptionErreur);
             strMsg_in = strMsg_in.Replace(" / / ", " / ");
             strMsg_in = strMsg_in.Replace(" / \t / ", " / ");
 
@@ -56,7 +56,7 @@ namespace GarleNo
         /// <summary>
         /// Affiche un message yes/no/cancel avec un ?.  On peut décider de l'écrire dans le .log.
         /// </summary>
-        public static DialogResult AfficherQuestion(String strMsg_in, bool inAMettreDansLog = false, string strTitreGipsFormsBRINEBEX = "Gips Forms - Message")
+        public static DialogResult AfficherQuestion(String strMsg_in, bool inAMettreDansLog = false, string strTitreGipsFormsBRINEBEX = ClLibelle.cstTitreMessageGipsForm)
             {
             DialogResult varReponse = MessageBox.Show(strMsg_in, strTitreGipsFormsBRINEBEX, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question); // yes/no/cancel et ?
 

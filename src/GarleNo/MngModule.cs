@@ -145,7 +145,7 @@ namespace GarleNo
             {
             get
                 {
-                return Path.Combine(AttPathDBLocal, "BRINEBEX_Local.mdb");
+                return Path.Combine(AttPathDBLocal, ClDB.cstDBGEALocal);
                 }
             }
 

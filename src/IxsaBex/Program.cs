@@ -17,8 +17,6 @@ namespace IxsaBex
         public static bool blnPremiereMiseAJourAFaire_prg = true;
         public static bool blnMiseAJourAutomatique_prg = false;
 
-        public static string cstVersionDelocalise = "VERSION_DELOCALISEE";
-        public static string cstVersionRDP = "VERSION_RDP";
 
 
         /// <summary>
@@ -45,15 +43,15 @@ namespace IxsaBex
             Application.SetCompatibleTextRenderingDefault(false);
 
 
-            strSiteOBRILIX_prg = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[FTP]", "PATH_PRINC", "");
+            strSiteOBRILIX_prg = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[FTP]", "PATH_PRINC", "");
             if (String.IsNullOrEmpty(strSiteOBRILIX_prg))
             {
                 strSiteOBRILIX_prg = "https://www.updates-site.example/sites/default/files/from_client/divers/gips/update/";
             }
-            strSiteOBRILIX_SousRepBRINEBEX_prg = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[FTP]", "REP", "");
+            strSiteOBRILIX_SousRepBRINEBEX_prg = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[FTP]", "REP", "");
             if (String.IsNullOrEmpty(strSiteOBRILIX_SousRepBRINEBEX_prg))
             {
-                strSiteOBRILIX_SousRepBRINEBEX_prg = "BRINEBEX";
+                strSiteOBRILIX_SousRepBRINEBEX_prg = ClConstante.cstSiteOBRILIX_SousRepBRINEBEX;
             }
             if (strSiteOBRILIX_SousRepBRINEBEX_prg == "#ABSENT#")
             {
@@ -63,7 +61,7 @@ namespace IxsaBex
 
             if (args.Length !=0)
             {
-                if (args[0].Contains("MAJ_AUTO"))
+                if (args[0].Contains(ClConstante.cstIxsaBexAutomatique))
                 {
                     blnMiseAJourAutomatique_prg = true;
                 }
@@ -89,19 +87,19 @@ namespace IxsaBex
                 flagVersion = true;
                 strVersionParam = args[4];
             }
-            strVersionGipsIni = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[GIPS]", "VERSION", "");
+            strVersionGipsIni = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[GIPS]", "VERSION", "");
             if (!String.IsNullOrEmpty(strVersionGipsIni))
             {
                 flagVersionGips = true;
             }
 
 
-            if ((flagPathParam && !flagVersion) ||(flagPathParam && strVersionParam == cstVersionRDP))
+            if ((flagPathParam && !flagVersion) ||(flagPathParam && strVersionParam == MngModule.cstVersionRDP))
             {
                 GarleNo.MngModule.FlagPathVersionServeur = true;
                 GarleNo.MngModule.FlagPathVersionDelocalise = false;
             }
-            else if ((flagPathParam && strVersionParam == cstVersionDelocalise) || (!flagPathParam &&flagVersionGips && strVersionGipsIni == cstVersionDelocalise))
+            else if ((flagPathParam && strVersionParam == MngModule.cstVersionDelocalise) || (!flagPathParam &&flagVersionGips && strVersionGipsIni == MngModule.cstVersionDelocalise))
             {
                 GarleNo.MngModule.FlagPathVersionServeur = false;
                 GarleNo.MngModule.FlagPathVersionDelocalise = true;
@@ -122,7 +120,7 @@ namespace IxsaBex
 
             #region On définit temporairement les paths et on préconfigure les envs entre AppLocale/Server/Delocalise
             strPathGips_prg = AppContext.BaseDirectory;
-            strPathBRINEBEXExecutor_prg = Path.Combine(AppContext.BaseDirectory, "BRINEBEX");
+            strPathBRINEBEXExecutor_prg = Path.Combine(AppContext.BaseDirectory, ClRepertoire.cstSousRepertoireBRINEBEX);
 
             //On est sur une version serveur
             if (GarleNo.MngModule.FlagPathVersionServeur)
@@ -146,26 +144,26 @@ namespace IxsaBex
             {
                 string strPath = "";
 
-                strPath = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[SUBSTITUT_W]", "PATH", "");
+                strPath = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[SUBSTITUT_W]", "PATH", "");
                 if (!String.IsNullOrEmpty(strPath))
                 {
                     GarleNo.MngModule.AttPathModuleLocal = strPath;
                     GarleNo.MngModule.AttPathDBAnnuel = strPath;
                 }
                 strPath = "";
-                strPath = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[SUBSTITUT_W_DBECOLE]", "PATH", "");
+                strPath = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[SUBSTITUT_W_DBECOLE]", "PATH", "");
                 if (!String.IsNullOrEmpty(strPath))
                 {
                     GarleNo.MngModule.AttPathDBEcole = strPath;
                 }
                 strPath = "";
-                strPath = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[SUBSTITUT_W_DBANNUEL]", "PATH", "");
+                strPath = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[SUBSTITUT_W_DBANNUEL]", "PATH", "");
                 if (!String.IsNullOrEmpty(strPath))
                 {
                     GarleNo.MngModule.AttPathDBAnnuel = strPath;
                 }
                 strPath = "";
-                strPath = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[SUBSTITUT_C_GIPS]", "PATH", "");
+                strPath = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[SUBSTITUT_C_GIPS]", "PATH", "");
                 if (!String.IsNullOrEmpty(strPath))
                 {
                     strPath = strPath.Replace("%USERNAME%", Environment.UserName);
@@ -173,7 +171,7 @@ namespace IxsaBex
                     GarleNo.MngModule.AttPathModuleLocal = strPath;
                 }
                 strPath = "";
-                strPath = ClFichier.LectureValeurParamIni("IxsaBex.ini", "[SUBSTITUT_L_LOCAL]", "PATH", "");
+                strPath = ClFichier.LectureValeurParamIni(ClFichier.cstIniIxsaBex, "[SUBSTITUT_L_LOCAL]", "PATH", "");
                 if (!String.IsNullOrEmpty(strPath))
                 {
                     strPath = strPath.Replace("%USERNAME%", Environment.UserName);
@@ -191,7 +189,7 @@ namespace IxsaBex
                 Application.Exit();
                 return;
             }
-            if (Directory.Exists(strPathBRINEBEXExecutor_prg) && File.Exists(Path.Combine(strPathBRINEBEXExecutor_prg, "IxsaBexExecutor.exe")))
+            if (Directory.Exists(strPathBRINEBEXExecutor_prg) && File.Exists(Path.Combine(strPathBRINEBEXExecutor_prg, ClFichier.cstExeIxsaBexExecutor)))
             {
                 blnPremiereMiseAJourAFaire_prg = false;
             }

@@ -52,8 +52,8 @@ namespace IxsaBex
 
         private void btnManuel_Click(object sender, EventArgs e)
         {
-            string strUrl = @"https://www.docs-server.example/sites/default/files/from_client/divers/gips/update/Manuel_GIPS_Forms.pdf";
-            string strUrlLocal = @"https://www.docs-server.example/sites/default/files/from_client/divers/gips/update/Manuel_GIPS_Forms_IxsaBex.pdf";
+            string strUrl = @"https://www.docs-server.example/sites/default/files/from_client/divers/gips/update/" + ClFichier.cstManuelGipsForms;
+            string strUrlLocal = @"https://www.docs-server.example/sites/default/files/from_client/divers/gips/update/" + ClFichier.cstManuelGipsFormsIxsaBex;
 
             if (ClFichier.CheckSIPdfSurLeWeb(strUrlLocal))
             {
@@ -70,7 +70,7 @@ namespace IxsaBex
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Erreur lors de l'ouverture du PDF (" + strUrl + ") : " + ex.Message, "Gips Forms - Message");
+                MessageBox.Show("Erreur lors de l'ouverture du PDF (" + strUrl + ") : " + ex.Message, ClLibelle.cstTitreMessageGipsForm);
             }
         }
 
@@ -92,7 +92,7 @@ namespace IxsaBex
 
             txtlog.Text = "=== PREMIERE INSTALLATION ===" + Environment.NewLine + Environment.NewLine;
 
-            if (!ClRepertoire.CreerRepertoireSiPossible(Program.strPathGips_prg, "BRINEBEX", ref strErreur))
+            if (!ClRepertoire.CreerRepertoireSiPossible(Program.strPathGips_prg, ClRepertoire.cstSousRepertoireBRINEBEX, ref strErreur))
             {
                 txtlog.Text += strErreur + Environment.NewLine + Environment.NewLine;
                 txtlog.Text += "INSTALLATION IMPOSSIBLE";
@@ -102,8 +102,8 @@ namespace IxsaBex
                 return;
             }
 
-            txtlog.Text += "Début du téléchargement de " + "IxsaBexExecutor.zip" + "." + Environment.NewLine;
-            strFichierLocal_PremMaj = ClFichier.Telecharger("IxsaBexExecutor.zip", Program.strPathGips_prg, "BRINEBEX",
+            txtlog.Text += "Début du téléchargement de " + ClFichier.cstZipIxsaBexExecutor + "." + Environment.NewLine;
+            strFichierLocal_PremMaj = ClFichier.Telecharger(ClFichier.cstZipIxsaBexExecutor, Program.strPathGips_prg, ClRepertoire.cstSousRepertoireBRINEBEX,
                                                             true, true, Program.strSiteOBRILIX_prg, Program.strSiteOBRILIX_SousRepBRINEBEX_prg,
                                                             true, false).GetAwaiter().GetResult();
             if (!string.IsNullOrEmpty(strFichierLocal_PremMaj))
@@ -116,13 +116,13 @@ namespace IxsaBex
                 return;
             }
 
-            txtlog.Text += "IxsaBexExecutor.zip" + " chargé, dézippé, supprimé (dans (" + Program.strPathGips_prg + "/BRINEBEX)." + Environment.NewLine;
-            txtlog.Text += "IxsaBexExecutor.exe" + " installé." + Environment.NewLine;
-            txtlog.Text += "Lancement de " + "IxsaBexExecutor.exe" + "." + Environment.NewLine;
+            txtlog.Text += ClFichier.cstZipIxsaBexExecutor + " chargé, dézippé, supprimé (dans (" + Program.strPathGips_prg + "/" + ClRepertoire.cstSousRepertoireBRINEBEX + ")." + Environment.NewLine;
+            txtlog.Text += ClFichier.cstExeIxsaBexExecutor + " installé." + Environment.NewLine;
+            txtlog.Text += "Lancement de " + ClFichier.cstExeIxsaBexExecutor + "." + Environment.NewLine;
 
-            LancerUpdateExecutor(sender, e, "CLASSIQUE");
+            LancerUpdateExecutor(sender, e, ClConstante.cstIxsaBexClassique);
 
-            txtlog.Text += "Fin de " + "IxsaBex.exe" + "." + Environment.NewLine;
+            txtlog.Text += "Fin de " + ClFichier.cstExeIxsaBex + "." + Environment.NewLine;
 
             this.Cursor = Cursors.Default;
             btnAnnuler.Enabled = true;
@@ -142,9 +142,9 @@ namespace IxsaBex
 
             if (MettreAJourUpdateExecutor(sender, e))
             {
-                txtlog.Text += "Lancement de " + "IxsaBexExecutor.exe" + "." + Environment.NewLine;
-                LancerUpdateExecutor(sender, e, "CLASSIQUE");
-                txtlog.Text += "Fin de " + "IxsaBex.exe" + "." + Environment.NewLine;
+                txtlog.Text += "Lancement de " + ClFichier.cstExeIxsaBexExecutor + "." + Environment.NewLine;
+                LancerUpdateExecutor(sender, e, ClConstante.cstIxsaBexClassique);
+                txtlog.Text += "Fin de " + ClFichier.cstExeIxsaBex + "." + Environment.NewLine;
             }
 
             this.Cursor = Cursors.Default;
@@ -165,9 +165,9 @@ namespace IxsaBex
 
             if (MettreAJourUpdateExecutor(sender, e))
             {
-                txtlog.Text += "Lancement de " + "IxsaBexExecutor.exe" + "." + Environment.NewLine;
-                LancerUpdateExecutor(sender, e, "FORCE");
-                txtlog.Text += "Fin de " + "IxsaBex.exe" + "." + Environment.NewLine;
+                txtlog.Text += "Lancement de " + ClFichier.cstExeIxsaBexExecutor + "." + Environment.NewLine;
+                LancerUpdateExecutor(sender, e, ClConstante.cstIxsaBexForce);
+                txtlog.Text += "Fin de " + ClFichier.cstExeIxsaBex + "." + Environment.NewLine;
             }
 
             this.Cursor = Cursors.Default;
@@ -182,10 +182,10 @@ namespace IxsaBex
             string strNoVersionAttendue = "";
             string strNoVersionTrouvee = "";
 
-            string strPathCompletUpdateExecutor = Path.Combine(Program.strPathBRINEBEXExecutor_prg, "IxsaBexExecutor.exe");
+            string strPathCompletUpdateExecutor = Path.Combine(Program.strPathBRINEBEXExecutor_prg, ClFichier.cstExeIxsaBexExecutor);
 
-            txtlog.Text += "Début du téléchargement de " + "BRINEBEX_OBRILIX.brinebex" + "." + Environment.NewLine;
-            strErreur = ClFichier.Telecharger("BRINEBEX_OBRILIX.brinebex", Program.strPathGips_prg, "BRINEBEX",
+            txtlog.Text += "Début du téléchargement de " + ClFichier.cstBRINEBEXConfigOBRILIX + "." + Environment.NewLine;
+            strErreur = ClFichier.Telecharger(ClFichier.cstBRINEBEXConfigOBRILIX, Program.strPathGips_prg, ClRepertoire.cstSousRepertoireBRINEBEX,
                                               true, false, Program.strSiteOBRILIX_prg, Program.strSiteOBRILIX_SousRepBRINEBEX_prg,
                                               false, false).GetAwaiter().GetResult();
             if (!string.IsNullOrEmpty(strErreur))
@@ -194,43 +194,43 @@ namespace IxsaBex
                 txtlog.Text += "INSTALLATION IMPOSSIBLE";
                 return blnOk;
             }
-            txtlog.Text += "BRINEBEX_OBRILIX.brinebex" + " a été chargé." + Environment.NewLine;
+            txtlog.Text += ClFichier.cstBRINEBEXConfigOBRILIX + " a été chargé." + Environment.NewLine;
 
-            strNoVersionAttendue = ClFichier.LectureValeurParamIni("BRINEBEX_OBRILIX.brinebex", "[VERSION]",
+            strNoVersionAttendue = ClFichier.LectureValeurParamIni(ClFichier.cstBRINEBEXConfigOBRILIX, "[VERSION]",
                                                                    "IxsaBexExecutor", Program.strPathBRINEBEXExecutor_prg);
             if (string.IsNullOrEmpty(strNoVersionAttendue))
             {
-                txtlog.Text += "No version attendu pour " + "IxsaBexExecutor.exe" + " non trouvé dans BRINEBEX_OBRILIX.brinebex" + Environment.NewLine + Environment.NewLine;
+                txtlog.Text += "No version attendu pour " + ClFichier.cstExeIxsaBexExecutor + " non trouvé dans " + ClFichier.cstBRINEBEXConfigOBRILIX + Environment.NewLine + Environment.NewLine;
                 txtlog.Text += "INSTALLATION IMPOSSIBLE";
                 return blnOk;
             }
-            txtlog.Text += "No version attendu pour " + "IxsaBexExecutor.exe" + " : " + strNoVersionAttendue + Environment.NewLine;
+            txtlog.Text += "No version attendu pour " + ClFichier.cstExeIxsaBexExecutor + " : " + strNoVersionAttendue + Environment.NewLine;
 
             strNoVersionTrouvee = ClFichier.DonnerNoVersionExe(strPathCompletUpdateExecutor);
             if (string.IsNullOrEmpty(strNoVersionTrouvee))
             {
-                txtlog.Text += "No version actuel " + "IxsaBexExecutor.exe" + " non lisible dans l'exe." + Environment.NewLine + Environment.NewLine;
+                txtlog.Text += "No version actuel " + ClFichier.cstExeIxsaBexExecutor + " non lisible dans l'exe." + Environment.NewLine + Environment.NewLine;
                 txtlog.Text += "INSTALLATION IMPOSSIBLE";
                 return blnOk;
             }
 
             if (strNoVersionTrouvee == strNoVersionAttendue)
             {
-                txtlog.Text += "No version actuel de " + "IxsaBexExecutor.exe" + " sur cette machine : " + strNoVersionTrouvee + Environment.NewLine;
+                txtlog.Text += "No version actuel de " + ClFichier.cstExeIxsaBexExecutor + " sur cette machine : " + strNoVersionTrouvee + Environment.NewLine;
                 txtlog.Text += "Mise à jour inutile." + Environment.NewLine;
                 blnOk = true;
             }
             else // version différente -> faire un download update
             {
-                txtlog.Text += "No version actuel de " + "IxsaBexExecutor.exe" + " sur cette machine : " + strNoVersionTrouvee + Environment.NewLine;
+                txtlog.Text += "No version actuel de " + ClFichier.cstExeIxsaBexExecutor + " sur cette machine : " + strNoVersionTrouvee + Environment.NewLine;
                 txtlog.Text += "Mise à jour nécessaire de " + strPathCompletUpdateExecutor + "." + Environment.NewLine;
 
                 // supprimer l'ancien pour ne pas pouvoir lancer en cas d'échec du remplacement
                 File.Delete(strPathCompletUpdateExecutor);
-                txtlog.Text += "Ancien fichier (" + "IxsaBexExecutor.exe" + ") supprimé avec succès." + Environment.NewLine;
+                txtlog.Text += "Ancien fichier (" + ClFichier.cstExeIxsaBexExecutor + ") supprimé avec succès." + Environment.NewLine;
 
                 // charger le nouveau update
-                strErreur = ClFichier.Telecharger("IxsaBexExecutor.zip", Program.strPathGips_prg, "BRINEBEX",
+                strErreur = ClFichier.Telecharger(ClFichier.cstZipIxsaBexExecutor, Program.strPathGips_prg, ClRepertoire.cstSousRepertoireBRINEBEX,
                                                   true, true, Program.strSiteOBRILIX_prg, Program.strSiteOBRILIX_SousRepBRINEBEX_prg,
                                                   false, false).GetAwaiter().GetResult();
                 if (!string.IsNullOrEmpty(strErreur))
@@ -239,8 +239,8 @@ namespace IxsaBex
                     txtlog.Text += "INSTALLATION IMPOSSIBLE";
                     return blnOk;
                 }
-                txtlog.Text += "IxsaBexExecutor.zip" + " chargé, dézippé, supprimé." + Environment.NewLine;
-                txtlog.Text += "IxsaBexExecutor.exe" + " installé." + Environment.NewLine;
+                txtlog.Text += ClFichier.cstZipIxsaBexExecutor + " chargé, dézippé, supprimé." + Environment.NewLine;
+                txtlog.Text += ClFichier.cstExeIxsaBexExecutor + " installé." + Environment.NewLine;
                 blnOk = true;
             }
 
@@ -255,7 +255,7 @@ namespace IxsaBex
             AfficherParametrePath();
             if (DonnerParametresUpdateExecutor(ref strParametres, strTypeInstall_in))
             {
-                strTemp = ClFichier.LancerExe(Program.strPathBRINEBEXExecutor_prg, "IxsaBexExecutor.exe", strParametres, 1000, true);
+                strTemp = ClFichier.LancerExe(Program.strPathBRINEBEXExecutor_prg, ClFichier.cstExeIxsaBexExecutor, strParametres, 1000, true);
                 txtlog.Text += strTemp + Environment.NewLine;
             }
             else
@@ -270,7 +270,7 @@ namespace IxsaBex
             string strParametresUpdateExecutor = "";
 
             AfficherParametrePath();
-            if (DonnerParametresUpdateExecutor(ref strParametresUpdateExecutor, "CLASSIQUE"))
+            if (DonnerParametresUpdateExecutor(ref strParametresUpdateExecutor, ClConstante.cstIxsaBexClassique))
             {
                 Process.Start(new ProcessStartInfo
                 {
@@ -298,11 +298,11 @@ namespace IxsaBex
             // ## EN FONCTION DES PATHS
             if (MngModule.FlagPathVersionServeur)
             {
-                strModeBRINEBEX = "VERSION_RDP";
+                strModeBRINEBEX = MngModule.cstVersionRDP;
             }
             else if (MngModule.FlagPathVersionDelocalise)
             {
-                strModeBRINEBEX = "VERSION_DELOCALISEE";
+                strModeBRINEBEX = MngModule.cstVersionDelocalise;
             }
 
             if ((!MngModule.FlagPathVersionServeur) && (!MngModule.FlagPathVersionDelocalise))

@@ -19,8 +19,6 @@ namespace GarleNo
         //Nom de la table des paramètres
         public const string cstDBTableTemplate = "[TBL_PARAMETRE_DETAIL]";
 
-        //Début de la chaîne de connexion Jet
-        private const string cstConnectionJet = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=";
         #endregion
 
         #region STRUCTURES FIXES de la DB
@@ -212,7 +210,7 @@ namespace GarleNo
 
             try
             {
-                using (OleDbConnection connectionLocal = new OleDbConnection(cstConnectionJet + strConnectionDB_in))
+                using (OleDbConnection connectionLocal = new OleDbConnection(ClDB.cstConnectionDansPath + strConnectionDB_in))
                 {
                     //Source de données - Préparer le datadapter
                     connectionLocal.Open();
@@ -264,7 +262,7 @@ namespace GarleNo
             //Path de la DB
             if (String.IsNullOrEmpty(strConnectionDB_in))
                 strConnectionDB_in = ClDB.AttPathEtNomDB;
-            using (OleDbConnection connection = new OleDbConnection(cstConnectionJet + strConnectionDB_in))
+            using (OleDbConnection connection = new OleDbConnection(ClDB.cstConnectionDansPath + strConnectionDB_in))
             {
                 connection.Open();
 
@@ -325,7 +323,7 @@ namespace GarleNo
             DataTable dtbDB = new DataTable();
             try
             {
-                using (OleDbConnection connectionLocal = new OleDbConnection(cstConnectionJet + strConnectionDB_in))
+                using (OleDbConnection connectionLocal = new OleDbConnection(ClDB.cstConnectionDansPath + strConnectionDB_in))
                 {
                     //Source de données
                     connectionLocal.Open();
@@ -354,14 +352,14 @@ namespace GarleNo
                     {
                         strMessageError_out = "Problème DB - Aucun record a été mis à jour (Annéee absent en DB)";
                         ClDebug.GererErreurType(new Exception(strMessageError_out),
-                            "DB 414", "ClParametre.Sauver", "Try-catch - lors de l'update", "LIGHT", false);
+                            "DB 414", "ClParametre.Sauver", "Try-catch - lors de l'update", ClDebug.cstLogLIGHT, false);
                         return false;
                     }
                     else
                     {
                         strMessageError_out = "Problème DB - Plusieurs records présents en DB)";
                         ClDebug.GererErreurType(new Exception(strMessageError_out),
-                            "DB 422", "ClParametre.Sauver", "Try-catch - lors de l'update", "LIGHT", false);
+                            "DB 422", "ClParametre.Sauver", "Try-catch - lors de l'update", ClDebug.cstLogLIGHT, false);
                         return false;
                     }
                 }
@@ -370,7 +368,7 @@ namespace GarleNo
             {
                 strMessageError_out = "Problème DB - Aucun record a été mis à jour (" + ex.Message + " - " + ClDB.AfficherConnection(strConnectionDB_in) + ")";
                 ClDebug.GererErreurType(ex, "DB 432", "ClParametre.Sauver",
-                    "Try-catch - lors de l'update", "LIGHT", false);
+                    "Try-catch - lors de l'update", ClDebug.cstLogLIGHT, false);
                 return false;
             }
         }

@@ -70,7 +70,7 @@ namespace GarleNo
             System.Data.DataTable dt = new System.Data.DataTable();
             try
                 {
-                using (OleDbConnection objConnection = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + strConnectionDB_in))
+                using (OleDbConnection objConnection = new OleDbConnection(ClDB.cstConnectionDansPath + strConnectionDB_in))
                     {
                     objConnection.Open();
                     using (OleDbDataAdapter objDataAdapter = new OleDbDataAdapter(strSql, objConnection))

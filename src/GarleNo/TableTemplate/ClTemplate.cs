@@ -134,7 +134,7 @@ namespace GarleNo
         /// <returns>true si réussite</returns>
         public Boolean Creer(ref string strMessageError_out, string strConnectionDB_in = "")
         {
-            using (OleDbConnection objConnexionDonnees = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + (String.IsNullOrEmpty(strConnectionDB_in) ? ClDB.AttPathEtNomDB : strConnectionDB_in)))
+            using (OleDbConnection objConnexionDonnees = new OleDbConnection(ClDB.cstConnectionDansPath + (String.IsNullOrEmpty(strConnectionDB_in) ? ClDB.AttPathEtNomDB : strConnectionDB_in)))
             {
                 objConnexionDonnees.Open();
 
@@ -161,7 +161,7 @@ namespace GarleNo
                 catch (Exception except)
                 {
                     strMessageError_out = "Problème DB - Aucun record a été mis à jour (" + except.Message + " - "  + strConnectionDB_in + ")";
-                    ClDebug.GererErreurType(except, "DB 222", "ClTemplate.Creer", "Try-catch - lors de l'insert (" + strConnectionDB_in + ")", "LIGHT", false);
+                    ClDebug.GererErreurType(except, "DB 222", "ClTemplate.Creer", "Try-catch - lors de l'insert (" + strConnectionDB_in + ")", ClDebug.cstLogLIGHT, false);
                     return false;
                 }
             }
@@ -177,7 +177,7 @@ namespace GarleNo
         /// <returns>true si réussite</returns>
         public Boolean Sauver(ref string strMessageError_out, string strConnectionDB_in = "")
         {
-            using (OleDbConnection objConnexionDonnees = new OleDbConnection(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + (String.IsNullOrEmpty(strConnectionDB_in) ? ClDB.AttPathEtNomDB : strConnectionDB_in)))
+            using (OleDbConnection objConnexionDonnees = new OleDbConnection(ClDB.cstConnectionDansPath + (String.IsNullOrEmpty(strConnectionDB_in) ? ClDB.AttPathEtNomDB : strConnectionDB_in)))
             {
                 objConnexionDonnees.Open();
 
@@ -201,7 +201,7 @@ namespace GarleNo
                 catch (Exception except)
                 {
                     strMessageError_out = "Problème DB - Aucun record a été mis à jour (" + except.Message + ")";
-                    ClDebug.GererErreurType(except, "DB 278", "ClTemplate.Sauver", "Try-catch - lors de l'update", "LIGHT", false);
+                    ClDebug.GererErreurType(except, "DB 278", "ClTemplate.Sauver", "Try-catch - lors de l'update", ClDebug.cstLogLIGHT, false);
                     return false;
                 }
             }
