@@ -432,7 +432,6 @@ namespace GarleNo
             int intNbValeurAvecCompter = 0;
             int intNbValeurAvecUpdate = 0;
             string strRequete = "";
-            DataTable dtResult = new DataTable();
             int intMaxID = 0;
             DialogResult result = DialogResult.Yes;
 
@@ -475,7 +474,6 @@ namespace GarleNo
                 strRequete = " UPDATE " + strTable_in + " SET ";
                 strRequete += strSQLMiseAJour;
                 strRequete = strRequete + " WHERE " + strCondition_in;
-                DataTable dtResult2 = new DataTable();
                 try
                 {
                     if (intMaxID > 0 || ((!blnCompterAvecPopup_in & !blnCompterSansPopup_in)))
@@ -520,7 +518,6 @@ namespace GarleNo
         {
             int intCompter = 0;
             string strRequete = "SELECT count(*) FROM " + strTable_in + " WHERE " + strCondition_in;
-            DataTable dtResult = new DataTable();
 
             try
             {
@@ -548,7 +545,6 @@ namespace GarleNo
 
         public static int SelectAvecRequeteGenerique(string strTable_in, string strNomColonneCle01_in, string strNomColonneCle02_in, string strNomColonnesDetails_in, string strCondition_in, ref string strResultatCle01_out,  ref string strResultatCle02_out, ref string strResultatDetails_out, string strConnectionDB_in="")
         {
-            int intRecordCount = 0;
             string strRequete = "SELECT " + strNomColonneCle01_in + " AS COL_CLE_01, " + strNomColonneCle02_in + " AS COL_CLE_02, " + strNomColonnesDetails_in + " AS COL_DETAILS FROM " + strTable_in + " WHERE " + strCondition_in;
             DataTable dtResult = new DataTable();
 
@@ -615,7 +611,6 @@ namespace GarleNo
 
         public static DataTable SelectAvecRequeteGenerique(string strRequete_in, string strConnectionDB_in = "")
         {
-            int intRecordCount = 0;
             DataTable dtResult = new DataTable();
 
             try
@@ -647,8 +642,6 @@ namespace GarleNo
 
         public static int SelectAvecRequeteCount(string strRequete_in, string strConnectionDB_in = "")
         {
-            int intRecordCount = 0;
-            DataTable dtResult = new DataTable();
 
             try
             {
@@ -680,7 +673,6 @@ namespace GarleNo
         public static bool ExecuterSQLGenerique(ref string strMessage_out,string strRequete_in, string strConnectionDB_in = "")
         {
             int intRecordCount = 0;
-            DataTable dtResult = new DataTable();
 
             try
             {
@@ -723,7 +715,6 @@ namespace GarleNo
             int intRetour = 0;
 
             string strRequete = " INSERT INTO " + strTable_in + " (" + strColonneINSERT_in + ") VALUES(" + strValeurINSERT_in+ ")";
-            DataTable dtResult = new DataTable();
 
             try
             {
@@ -774,7 +765,6 @@ namespace GarleNo
             string strRequete = " UPDATE " + strTable_in + " SET ";
             strRequete += strColonneUPDATE_in;
             strRequete = strRequete + " WHERE " + strCondition_in;
-            DataTable dtResult = new DataTable();
 
             try
             {
@@ -810,7 +800,6 @@ namespace GarleNo
 
             string strRequete = " DELETE FROM " + strTable_in;
             strRequete = strRequete + " WHERE " + strCondition_in;
-            DataTable dtResult = new DataTable();
 
             if (string.IsNullOrEmpty(strConnectionDB_in))
             {
@@ -1157,8 +1146,6 @@ namespace GarleNo
             int intNbrRecordDelete=0;
 
             string strRequeteCheckExistence = "";
-
-            DataTable dataTableTrace = new DataTable();
 
             // Définir le nombre de clé primaire concerné par la réquête
             if (!string.IsNullOrEmpty(strTableClePrimaire03_in))

@@ -185,15 +185,11 @@ namespace GarleNo
         public bool Charger(ref string strMessage_out, string strConnectionDB_in = "", Boolean blnDBProtege_in = false)
         {
             //Méthode
-            List<ClParametre> lstOut = new List<ClParametre>();
             string strCommand;
             DataRow dataRecords_in = null;
 
             //Compteurs
             int intNoRecord = 0;
-
-            //Valeur par défaut
-            string valeurTemp = string.Empty;
 
             //Où stocker les infos / Path de la DB?
             if (String.IsNullOrEmpty(strConnectionDB_in))
@@ -320,7 +316,6 @@ namespace GarleNo
             strCommand += " WHERE [CD_PARAMETRE_GROUPE] = ? ";
             strCommand += " AND   [CD_PARAMETRE] = ? ";
 
-            DataTable dtbDB = new DataTable();
             try
             {
                 using (OleDbConnection connectionLocal = new OleDbConnection(ClDB.cstConnectionDansPath + strConnectionDB_in))

@@ -47,7 +47,6 @@ namespace GarleNo
         public bool ChargerRecapitulatifAnnee(ref String strMessage_out, String strConnectionDB_in = "")
             {
             AttNombreRecords = 0;
-            List<ClParametre> Records = new List<ClParametre>();
             string strSql = string.Empty;
             System.Data.DataRow ligne = null;
 

@@ -78,8 +78,6 @@ namespace GarleNo
         /// <returns></returns>
         public bool Charger(ref string strMessage_out)
         {
-            List<ClTemplate> lstRetour = new List<ClTemplate>();
-            string strMessage = string.Empty;
             int intRows = 0;
             DataRow dataRecord = null;
             string strSqlCmd = " SELECT *" +

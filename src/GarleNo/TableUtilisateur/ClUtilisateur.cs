@@ -189,7 +189,6 @@ namespace GarleNo
             // vérif Connection
             string strConnection = strConnectionDB_in;
             string strTableUpdate = "Màj de [T Utilisateurs]";
-            DataTable dt = new DataTable();
 
             if (String.IsNullOrEmpty(strConnection))
             {
@@ -276,7 +275,6 @@ namespace GarleNo
             // vérif Connection
             string strConnection = strConnectionDB_in;
             string strTableUpdate = "Màj de [T Utilisateurs]";
-            DataTable dt = new DataTable();
 
             if (String.IsNullOrEmpty(strConnection))
             {
@@ -361,7 +359,6 @@ namespace GarleNo
             // vérif Connection
             string strConnection = strConnectionDB_in;
             string strTableUpdate = "Màj de [T Utilisateurs]";
-            DataTable dt = new DataTable();
 
             if (String.IsNullOrEmpty(strConnection))
             {
