@@ -323,7 +323,7 @@ namespace GarleNo
                 object value = prop.GetValue(obj) ?? DBNull.Value;
 
                 var param = command.Parameters.Add("?", GetOleDbType(prop.PropertyType));
-                if ((prop.PropertyType == typeof(DateTime)))
+                if (prop.PropertyType == typeof(DateTime))
                 {
                     DateTime date = (DateTime)value;
                     param.Value = new DateTime(date.Year, date.Month, date.Day, date.Hour, date.Minute, date.Second); // à la seconde, sans passer par un texte dépendant de la culture
@@ -459,7 +459,7 @@ namespace GarleNo
                     if (blnCompterAvecPopup_in)
                     {
                         result = ClMessage.AfficherQuestion(strQuestion_in + "\n(" + intMaxID.ToString() + " " + strConcept_in + " va/vont être impactés)");
-                    };
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -491,7 +491,7 @@ namespace GarleNo
                         if (blnUpdateAvecPopup_in)
                         {
                             ClMessage.AfficherMessageOKInformatif(intMaxID.ToString() + " " + strConcept_in + " a/ont été mis à jours.");
-                        };
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -532,7 +532,7 @@ namespace GarleNo
                     using (OleDbCommand cmd = new OleDbCommand(strRequete, conn))
                     {
                         intCompter = (int)cmd.ExecuteScalar();
-                    };
+                    }
                 }
                 return intCompter;
             }
@@ -879,7 +879,7 @@ namespace GarleNo
             {
                 string tableName = row["TABLE_NAME"].ToString().ToUpper();
                 string type = row["TABLE_TYPE"].ToString();
-                if (type == "TABLE" && tableName.Trim() == strNomTableSource && type == "TABLE")
+                if (type == "TABLE" && tableName.Trim() == strNomTableSource)
                 {
                     return true;
                 }
@@ -966,7 +966,6 @@ namespace GarleNo
 
             if (type == typeof(int)) return "INTEGER";
             if (type == typeof(short)) return "INTEGER";
-            if (type == typeof(int)) return "INTEGER";
             if (type == typeof(long)) return "INTEGER"; // INTEGER ou INT en Access
             if (type == typeof(double)) return "DOUBLE";
             if (type == typeof(DateTime)) return "DATETIME";
@@ -1458,7 +1457,7 @@ namespace GarleNo
                 return true;
             
             }
-            catch (COMException ex)
+            catch (COMException)
             {
                 return false;
             }
@@ -1752,12 +1751,12 @@ namespace GarleNo
                                  {
                                      if (File.Exists(working))
                                      {
-                                         strMessage_out = strMessage_out + "- " + working.ToString()+" (trouvé dans le registre \"" + regKey.ToString() + "\") est présent.\n";
-                                         strPathVersSoftAccessAUtiliser = working.ToString();
+                                         strMessage_out = strMessage_out + "- " + working+" (trouvé dans le registre \"" + regKey + "\") est présent.\n";
+                                         strPathVersSoftAccessAUtiliser = working;
                                      }
                                      else
                                      {
-                                         strMessage_out = strMessage_out + "- " + working.ToString() + " (trouvé dans le registre \"" + regKey.ToString() + "\") est absent.\n";
+                                         strMessage_out = strMessage_out + "- " + working + " (trouvé dans le registre \"" + regKey + "\") est absent.\n";
                                      }
                                  }
                              }

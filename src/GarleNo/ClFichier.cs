@@ -249,17 +249,17 @@ namespace GarleNo
                     {
                         if (blnArreterProgrammeEnCours_in)
                             Application.Exit();
-                        return strNomProgramme_in.ToString() + " (" + strCheminComplet + ") est bien lancé" + Environment.NewLine;
+                        return strNomProgramme_in + " (" + strCheminComplet + ") est bien lancé" + Environment.NewLine;
                     }
                     else
-                        return strNomProgramme_in.ToString() + " ne s'est pas lancé ou s'est terminé prématurément." + Environment.NewLine;
+                        return strNomProgramme_in + " ne s'est pas lancé ou s'est terminé prématurément." + Environment.NewLine;
                 }
                 else
-                    return "Impossible de lancer " + strNomProgramme_in.ToString() + " (Process null)." + Environment.NewLine;
+                    return "Impossible de lancer " + strNomProgramme_in + " (Process null)." + Environment.NewLine;
             }
             catch (Exception ex)
             {
-                return "Impossible de lancer " + strNomProgramme_in.ToString() + " - Erreur : " + ex.Message + Environment.NewLine;
+                return "Impossible de lancer " + strNomProgramme_in + " - Erreur : " + ex.Message + Environment.NewLine;
 
             }
         }
@@ -589,11 +589,11 @@ namespace GarleNo
         public static int RechercherFichier(string strPathRecherche_in, string strNomFichierAChercher_in, ref string strPathSelectionne_out, bool blnRechercheLitteral_in = true)
         {
             string strPathTrouve = "";
-            // ✅ 0. Vérifier que le chemin racine existe
+            // Vérifier que le chemin racine existe
             if (string.IsNullOrEmpty(strPathRecherche_in) || !Directory.Exists(strPathRecherche_in))
                 return 0;
 
-            // ✅ 1. Recherche avec gestion des accès refusés
+            // Recherche avec gestion des accès refusés
             List<string> fichiersTrouvés;
             try
             {
@@ -619,18 +619,18 @@ namespace GarleNo
                 return 0; // pas accès à un sous-répertoire → on abandonne proprement
             }
 
-            // ✅ 2. Aucun fichier trouvé
+            // Aucun fichier trouvé
             int intNbreFichierTrouves = fichiersTrouvés.Count;
             if (intNbreFichierTrouves == 0)
                 return 0;
 
-            // ✅ 3. Chercher le plus proche avec chemin relatif
+            // Chercher le plus proche avec chemin relatif
             strPathTrouve = fichiersTrouvés
                 .Select(f => DonnerLeCheminRelatif(strPathRecherche_in, f))
                 .OrderBy(p => p.Length)
                 .First();
 
-            // ✅ 4. Retourner le path absolu final 
+            // Retourner le path absolu final 
             strPathSelectionne_out = Path.Combine(strPathRecherche_in, strPathTrouve);
             return intNbreFichierTrouves;
         }
@@ -700,7 +700,7 @@ namespace GarleNo
             catch (IOException ex)
             {
                 strMessageExecution_out = "Raccourci non créé pour " + strPathFichier_in + " (erreur fichier) : " + ex.Message;
-                return false; ;
+                return false;
             }
             catch (Exception ex)
             {

@@ -109,7 +109,7 @@ namespace GarleNo
                         }
                     else
                         {
-                        strPathLogRNBis = Path.Combine(Path.GetDirectoryName(ClDB.AttPathEtNomDB), cstReperLogSIEL);
+                        strPathLogRNBis = Path.Combine(Path.GetDirectoryName(ClDB.AttPathEtNomDB), cstReperLogRNbis);
                         }
                     }
 

@@ -106,7 +106,7 @@ namespace GarleNo
             foreach (string strFichier in Directory.GetFiles(strNomRepertoireOld_in))
                 {
                 string strNomFichier = Path.GetFileName(strFichier);
-                string strCheminFichierDestination = @Path.Combine(strNomRepertoireNew_in, strNomFichier);
+                string strCheminFichierDestination = Path.Combine(strNomRepertoireNew_in, strNomFichier);
                 File.Copy(strFichier, strCheminFichierDestination, overwrite: true);
                 }
 
@@ -114,7 +114,7 @@ namespace GarleNo
             foreach (string strSousRepertoire in Directory.GetDirectories(strNomRepertoireOld_in))
                 {
                 string strNomSousRepertoire = Path.GetFileName(strSousRepertoire);
-                string strCheminSousRepertoireDestination = @Path.Combine(strNomRepertoireNew_in, strNomSousRepertoire);
+                string strCheminSousRepertoireDestination = Path.Combine(strNomRepertoireNew_in, strNomSousRepertoire);
                 DupliquerRepertoire(strSousRepertoire, strCheminSousRepertoireDestination);
                 }
 

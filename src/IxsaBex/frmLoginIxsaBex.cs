@@ -249,14 +249,12 @@ namespace IxsaBex
 
         private void LancerUpdateExecutor(object sender, System.EventArgs e, string strTypeInstall_in)
         {
-            string strTemp = "";
             string strParametres = "";
 
             AfficherParametrePath();
             if (DonnerParametresUpdateExecutor(ref strParametres, strTypeInstall_in))
             {
-                strTemp = ClFichier.LancerExe(Program.strPathBRINEBEXExecutor_prg, ClFichier.cstExeIxsaBexExecutor, strParametres, 1000, true);
-                txtlog.Text += strTemp + Environment.NewLine;
+                txtlog.Text += ClFichier.LancerExe(Program.strPathBRINEBEXExecutor_prg, ClFichier.cstExeIxsaBexExecutor, strParametres, 1000, true) + Environment.NewLine;
             }
             else
             {

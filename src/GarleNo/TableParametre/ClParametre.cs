@@ -276,9 +276,9 @@ namespace GarleNo
                     AttDateValiditeDebut = this.AttDateValiditeDebut,
                     AttDateValiditeFin = this.AttDateValiditeFin,
                     AttMonitoringCreationDate = DateTime.Now,
-                    AttMonitoringCreationUtilisateur = (System.Environment.UserName).Substring(0, Math.Min(25, (System.Environment.UserName).Length)),
+                    AttMonitoringCreationUtilisateur = Environment.UserName.Substring(0, Math.Min(25, Environment.UserName.Length)),
                     AttMonitoringModificationDate = DateTime.Now,
-                    AttMonitoringModificationUtilisateur = (System.Environment.UserName).Substring(0, Math.Min(25, (System.Environment.UserName).Length))
+                    AttMonitoringModificationUtilisateur = Environment.UserName.Substring(0, Math.Min(25, Environment.UserName.Length))
                 };
 
                 try

@@ -457,14 +457,13 @@ namespace GarleNo
             long lngTotal = 0;
             for (int intRow2 = 1; intRow2 <= strPhraseRef.Length; intRow2 ++)
             {
-                long temp = strPhraseRef[intRow2-1] * tblCoeff[(intRow2 - 1) % 50 + 1] + tblCoeff[(intRow2 - 1) % 50 + 1]; // au-delà de 50 caractères, les coefficients reprennent au début
-                lngTotal += temp;
+                lngTotal += strPhraseRef[intRow2-1] * tblCoeff[(intRow2 - 1) % 50 + 1] + tblCoeff[(intRow2 - 1) % 50 + 1]; // au-delà de 50 caractères, les coefficients reprennent au début
             }
 
             // répétition du cryptage pour "durcir"
             for (; lngTotal != 0 && (lngTotal * 3.14 < 2147483647); lngTotal = (long)(lngTotal * 3.14))
             {
-            };
+            }
 
             // renvoi de la phrase cryptée
             strMotDePasseCrypte = lngTotal.ToString();
