@@ -333,7 +333,6 @@ namespace GarleNo
                         command.Parameters.AddWithValue("@utilisateur", ClUtilisateurLogge.DonnerNomLogge(25) ?? string.Empty);
                         command.Parameters.AddWithValue("@groupe", AttGroupeParametre ?? string.Empty);
                         command.Parameters.AddWithValue("@code", AttCode ?? string.Empty);
-                        command.ExecuteNonQuery();
                         intCountUpdateRecord = command.ExecuteNonQuery();
                         connectionLocal.Close();
                     }
