@@ -432,7 +432,7 @@ namespace GarleNo
             int intNbValeurAvecCompter = 0;
             int intNbValeurAvecUpdate = 0;
             string strRequete = "";
-            int intMaxID = 0;
+            int intNbrRecords = 0;
             DialogResult result = DialogResult.Yes;
 
             if (string.IsNullOrEmpty(strConnectionDB_in))
@@ -452,13 +452,13 @@ namespace GarleNo
                         conn.Open();
                         using (OleDbCommand cmd = new OleDbCommand(strRequete, conn))
                         {
-                            intMaxID = (int)cmd.ExecuteScalar();
+                            intNbrRecords = (int)cmd.ExecuteScalar();
                         }
                     }
-                    intNbValeurAvecCompter = intMaxID;
+                    intNbValeurAvecCompter = intNbrRecords;
                     if (blnCompterAvecPopup_in)
                     {
-                        result = ClMessage.AfficherQuestion(strQuestion_in + "\n(" + intMaxID.ToString() + " " + strConcept_in + " va/vont être impactés)");
+                        result = ClMessage.AfficherQuestion(strQuestion_in + "\n(" + intNbrRecords.ToString() + " " + strConcept_in + " va/vont être impactés)");
                     }
                 }
                 catch (Exception ex)
@@ -476,21 +476,21 @@ namespace GarleNo
                 strRequete = strRequete + " WHERE " + strCondition_in;
                 try
                 {
-                    if (intMaxID > 0 || ((!blnCompterAvecPopup_in & !blnCompterSansPopup_in)))
+                    if (intNbrRecords > 0 || ((!blnCompterAvecPopup_in & !blnCompterSansPopup_in)))
                     {
                         using (OleDbConnection conn = new OleDbConnection(cstConnectionDansPath + strConnectionDB_in))
                         {
                             conn.Open();
-                            intMaxID = 0;
+                            intNbrRecords = 0;
                             using (OleDbCommand cmd = new OleDbCommand(strRequete, conn))
                             {
-                                intMaxID = cmd.ExecuteNonQuery();
+                                intNbrRecords = cmd.ExecuteNonQuery();
                             }
                         }
-                        intNbValeurAvecUpdate = intMaxID;
+                        intNbValeurAvecUpdate = intNbrRecords;
                         if (blnUpdateAvecPopup_in)
                         {
-                            ClMessage.AfficherMessageOKInformatif(intMaxID.ToString() + " " + strConcept_in + " a/ont été mis à jours.");
+                            ClMessage.AfficherMessageOKInformatif(intNbrRecords.ToString() + " " + strConcept_in + " a/ont été mis à jours.");
                         }
                     }
                 }
@@ -979,8 +979,8 @@ namespace GarleNo
 
         public static int CopierTable(string strSourceDb_in, string strDestDb_in, string strNomTable_in, bool blnCopierData_in = true)
         {
-            string strFalse = "";
-            return CopierTable(ref strFalse, strSourceDb_in, strDestDb_in, strNomTable_in, blnCopierData_in);
+            string strMessageOublie = "";
+            return CopierTable(ref strMessageOublie, strSourceDb_in, strDestDb_in, strNomTable_in, blnCopierData_in);
         }
 
         public static int CopierTable(ref string strMessage_out, string strPathEtNomDB_in, string strDestDb_in, string strNomTable_in, bool blnCopierData_in = true, string strNomTableSource_in = "")
@@ -1043,11 +1043,11 @@ namespace GarleNo
         public static int TransferDataEntreColonne(string strDBSource_in, string strDBDestination, string strNomTable_in, string strNomColonneClePrimaire_in, string strTypeColonnePrimaire_in, string strNomColonneDestination_in)
         {
             int rowsAffected = 0;
-            string strSourcePath = cstConnectionDansPath + strDBSource_in + ";";
-            string strDestPath = cstConnectionDansPath + strDBDestination + ";";
+            string strConnectionSource = cstConnectionDansPath + strDBSource_in + ";";
+            string strConnectionDestination = cstConnectionDansPath + strDBDestination + ";";
             // S'assurer que les deux bases existent
-            using (OleDbConnection sourceConn = new OleDbConnection(strSourcePath))
-            using (OleDbConnection destConn = new OleDbConnection(strDestPath))
+            using (OleDbConnection sourceConn = new OleDbConnection(strConnectionSource))
+            using (OleDbConnection destConn = new OleDbConnection(strConnectionDestination))
             {
                 sourceConn.Open();
                 destConn.Open();
@@ -1135,8 +1135,8 @@ namespace GarleNo
         ref int intNbrRecordAbsent_out, ref int intNbrRecordInsere_out, ref int intNbrRecordDejaExistant_out, ref int intNbrRecordMisAJour_out, ref int intNbrRecordSupprime_out,
         bool blnInsert_in = false, bool blnUpdate_in = false, bool blnDelete_in = false)
         {
-            string strPathAccessSource = cstConnectionDansPath + strDBSourcePathSource_in ;
-            string strPathAccessDestination = cstConnectionDansPath + strDBDestinationPath_in;
+            string strConnectionSource = cstConnectionDansPath + strDBSourcePathSource_in ;
+            string strConnectionDestination = cstConnectionDansPath + strDBDestinationPath_in;
             int intCpt = 0;
             int intNbrRecordInsere = 0;
             int intNbrRecordDejaExistant=0;
@@ -1162,8 +1162,8 @@ namespace GarleNo
 
             try
             {
-                using (OleDbConnection connSource = new OleDbConnection(strPathAccessSource))
-                using (OleDbConnection connTarget = new OleDbConnection(strPathAccessDestination))
+                using (OleDbConnection connSource = new OleDbConnection(strConnectionSource))
+                using (OleDbConnection connTarget = new OleDbConnection(strConnectionDestination))
                 {
                     connSource.Open();
                     connTarget.Open();
@@ -1420,25 +1420,25 @@ namespace GarleNo
                 throw new ArgumentException("Le nombre de colonnes de clé primaire doit être compris entre 1 et 3.");
             }
 
-            using (OleDbCommand updateCmd = new OleDbCommand(strRequete, objConn_in))
+            using (OleDbCommand deleteCmd = new OleDbCommand(strRequete, objConn_in))
             {
 
                     // Paramètre WHERE pour la cle primaire
                     if (intNbrColonnesClePrimaire_in >= 1)
                     {
-                        updateCmd.Parameters.AddWithValue("?", objRow_in[strClePrimaire01_in]);
+                        deleteCmd.Parameters.AddWithValue("?", objRow_in[strClePrimaire01_in]);
                     }
                     if (intNbrColonnesClePrimaire_in >= 2)
                     {
-                        updateCmd.Parameters.AddWithValue("?", objRow_in[strClePrimaire02_in]);
+                        deleteCmd.Parameters.AddWithValue("?", objRow_in[strClePrimaire02_in]);
                     }
                     if (intNbrColonnesClePrimaire_in == 3)
                     {
-                        updateCmd.Parameters.AddWithValue("?", objRow_in[strClePrimaire03_in]);
+                        deleteCmd.Parameters.AddWithValue("?", objRow_in[strClePrimaire03_in]);
                     }
                     if (intNbrColonnesClePrimaire_in >= 1)
                     {
-                        updateCmd.ExecuteNonQuery();
+                        deleteCmd.ExecuteNonQuery();
                     }
                     else
                     {

@@ -135,11 +135,11 @@ namespace GarleNo
             string extension = Path.GetExtension(strPathNomFichierABackuper_in); 
 
             DateTime maintenant = DateTime.Now;
-            string toDays = maintenant.ToString("yyyyMMdd-HHmmss");
+            string strDateHeure = maintenant.ToString("yyyyMMdd-HHmmss");
             string backUpRepertoire = Path.Combine(cheminDossierParent, ClRepertoire.cstSousRepertoireBackup);
             Directory.CreateDirectory(backUpRepertoire);
 
-            string nomSauvegarde = nomSansExtension + strNomBackup + toDays + extension;
+            string nomSauvegarde = nomSansExtension + strNomBackup + strDateHeure + extension;
             string cheminSauvegarde = Path.Combine(backUpRepertoire, nomSauvegarde);
 
             if (!blnEstimation)

@@ -82,7 +82,7 @@ namespace IxsaBex
         private void btnPremierInstallation_Click(object sender, EventArgs e)
         {
             string strErreur = "";
-            string strFichierLocal_PremMaj = "";
+            string strErreurTelechargement = "";
 
             this.Cursor = Cursors.WaitCursor;
 
@@ -103,12 +103,12 @@ namespace IxsaBex
             }
 
             txtlog.Text += "Début du téléchargement de " + ClFichier.cstZipIxsaBexExecutor + "." + Environment.NewLine;
-            strFichierLocal_PremMaj = ClFichier.Telecharger(ClFichier.cstZipIxsaBexExecutor, Program.strPathGips_prg, ClRepertoire.cstSousRepertoireBRINEBEX,
+            strErreurTelechargement = ClFichier.Telecharger(ClFichier.cstZipIxsaBexExecutor, Program.strPathGips_prg, ClRepertoire.cstSousRepertoireBRINEBEX,
                                                             true, true, Program.strSiteOBRILIX_prg, Program.strSiteOBRILIX_SousRepBRINEBEX_prg,
                                                             true, false).GetAwaiter().GetResult();
-            if (!string.IsNullOrEmpty(strFichierLocal_PremMaj))
+            if (!string.IsNullOrEmpty(strErreurTelechargement))
             {
-                txtlog.Text += strFichierLocal_PremMaj + Environment.NewLine + Environment.NewLine;
+                txtlog.Text += strErreurTelechargement + Environment.NewLine + Environment.NewLine;
                 txtlog.Text += "INSTALLATION IMPOSSIBLE";
                 this.Cursor = Cursors.Default;
                 btnAnnuler.Enabled = true;
