@@ -642,7 +642,6 @@ namespace GarleNo
 
         public static int SelectAvecRequeteCount(string strRequete_in, string strConnectionDB_in = "")
         {
-
             try
             {
                 if (string.IsNullOrEmpty(strConnectionDB_in))
